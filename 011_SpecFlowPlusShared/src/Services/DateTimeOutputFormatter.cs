@@ -1,0 +1,14 @@
+using System;
+
+namespace SpecFlow.Plus.Shared.Services;
+
+public class DateTimeOutputFormatter : IOutputFormatter<DateTime>
+{
+    /// <summary>
+    /// Prints the date part only, so any moment within one day produces the same yyyy-MM-dd text.
+    /// </summary>
+    public string ToString(DateTime value)
+    {
+        return value.ToString("yyyy-MM-dd"); //ISO 8601
+    }
+}

@@ -1,0 +1,9 @@
+using System.Reflection;
+
+namespace SpecFlow.Plus.Shared.Services
+{
+    public interface IAssemblyFolderHelper
+    {
+        string GetTestAssemblyFolder(Assembly assembly);
+    }
+}

@@ -1,0 +1,10 @@
+namespace SpecFlow.Plus.Shared.Services
+{
+    /// <summary>
+    /// Prints program information.
+    /// </summary>
+    public interface IProgramAboutOutput
+    {
+        void WriteAbout();
+    }
+}

@@ -1,0 +1,10 @@
+namespace SpecFlow.Plus.Shared.Services.Versioning
+{
+    /// <summary>
+    /// Version text of the product.
+    /// </summary>
+    public interface IVersionInfoProvider
+    {
+        string GetVersion();
+    }
+}

@@ -1,0 +1,60 @@
+using System;
+using System.Threading;
+using System.Xml.Serialization;
+using Newtonsoft.Json;
+
+namespace TechTalk.SpecRun.Framework.Configuration
+{
+    /// <summary>
+    /// Execution settings. Defaults are sequential scheduling on one thread, stopping after 10
+    /// failures, and retrying failing tests twice.
+    /// </summary>
+    [Serializable]
+    public class ExecutionSettings
+    {
+        public ExecutionSettings()
+        {
+            StopAfterFailures = 10;
+            TestSchedulingMode = TestSchedulingMode.Sequential;
+            TestThreadCount = 1;
+            RetryMode = RetryMode.Failing;
+            RetryCount = 2;
+
+            ApartmentState = ApartmentState.Unknown;
+            IsDryRun = false;
+        }
+
+        [XmlAttribute("stopAfterFailures")]
+        public int StopAfterFailures { get; set; }
+
+        [XmlAttribute("testSchedulingMode")]
+        public TestSchedulingMode TestSchedulingMode { get; set; }
+
+        /// <summary>
+        /// Not serialized to XML. The XML value comes in through TestThreadCountString, and
+        /// converting it into this property happens outside this class.
+        /// </summary>
+        [XmlIgnore]
+        public int TestThreadCount { get; set; }
+
+        /// <summary>
+        /// Raw XML text for the thread count. Left out of JSON, where TestThreadCount is used
+        /// instead.
+        /// </summary>
+        [XmlAttribute("testThreadCount")]
+        [JsonIgnore]
+        public string TestThreadCountString { get; set; }
+
+        [XmlAttribute("retryFor")]
+        public RetryMode RetryMode { get; set; }
+
+        [XmlAttribute("retryCount")]
+        public int RetryCount { get; set; }
+
+        [XmlAttribute("apartmentState")]
+        public ApartmentState ApartmentState { get; set; }
+
+        [XmlAttribute("isDryRun")]
+        public bool IsDryRun { get; set; }
+    }
+}

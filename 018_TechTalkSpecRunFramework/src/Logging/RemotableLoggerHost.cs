@@ -1,0 +1,41 @@
+using SpecFlow.Plus.Shared.Services.Logging;
+using TechTalk.SpecRun.Framework.Remoting;
+
+namespace TechTalk.SpecRun.Framework.Logging
+{
+    [System.Serializable]
+    public class RemotableLoggerHost : RemotableObjectHost, ITestLogger, System.IDisposable
+    {
+        /// <summary>
+        /// Every call is forwarded unchanged to this logger.
+        /// </summary>
+        private readonly ITestLogger _logger;
+
+        public RemotableLoggerHost(ITestLogger logger)
+        {
+            _logger = logger;
+        }
+
+        public void Log(string message)
+        {
+            _logger.Log(message);
+        }
+        public void Log(LogEntry logEntry, string threadName)
+        {
+            _logger.Log(logEntry, threadName);
+        }
+        public void Flush()
+        {
+            _logger.Flush();
+        }
+
+        /// <summary>
+        /// Disposing the host also disposes the wrapped logger, so the logger must not be used
+        /// afterwards.
+        /// </summary>
+        public void Dispose()
+        {
+            _logger.Dispose();
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace TechTalk.SpecRun.Framework.TaskExecutors
+{
+    public interface ITaskExecutor
+    {
+        void Execute(ITestThreadExecutionContext testThreadExecutionContext);
+    }
+}
