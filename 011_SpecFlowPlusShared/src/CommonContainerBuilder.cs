@@ -61,10 +61,14 @@ public static class CommonContainerBuilder
             .RegisterDefaultConsoleOutputConfiguration()
             .RegisterConsoleOutput()
             .RegisterTypeAs<DefaultVersionInfoProvider, IVersionInfoProvider>();
-        // This is the .NET Framework modifier, which always sets apartment state. ThreadFactory
-        // resolves IThreadApartmentStateModifier through this registration.
+        // This is the .NET Framework modifier, which always sets apartment state.
         container.RegisterTypeSingleInstance<NetFxThreadApartmentStateModifier, IThreadApartmentStateModifier>();
         container.RegisterTypeAs<ExecutionEnvironment, IExecutionEnvironment>();
+        container.RegisterTypeAs<EnvironmentFacade, IEnvironment>();
+        // Later registrations win: the registry and the .NET Framework modifier throw off Windows, so
+        // the licence is read from its file and the apartment state is set only where it applies.
+        container.RegisterTypeAs<FileLicenseReaderService, ILicenseReaderService>();
+        container.RegisterTypeSingleInstance<NetCoreThreadApartmentStateModifier, IThreadApartmentStateModifier>();
         return container;
     }
         

@@ -1,5 +1,9 @@
 namespace SpecFlow.Plus.Shared.ResultModel
 {
+    public interface ISuccess : IResult
+    {
+    }
+
     /// <summary>
     /// The new Result hides the base member to give the typed value.
     /// </summary>

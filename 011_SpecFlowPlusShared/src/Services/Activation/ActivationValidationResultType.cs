@@ -9,5 +9,6 @@ namespace SpecFlow.Plus.Shared.Services.Activation
         NeedsActivation,
         ValidLegacyLicense,
         InvalidActivationToken,
+        Success,
     }
 }

@@ -340,6 +340,27 @@ namespace SpecFlow.Plus.Shared.Services.Implementations
         }
 
         /// <summary>
+        /// A path is valid when it is set and System.IO can make a full path of it.
+        /// </summary>
+        public bool IsValidPath(FSharpOption<string> pathOption)
+        {
+            if (pathOption.IsNone() || pathOption.Value.IsNullOrWhiteSpace())
+            {
+                return false;
+            }
+
+            try
+            {
+                Path.GetFullPath(pathOption.Value);
+                return pathOption.Value.IndexOfAny(Path.GetInvalidPathChars()) < 0;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+
+        /// <summary>
         /// int.MaxValue as the count means the search has no practical upper bound.
         /// </summary>
         public FSharpOption<string> GetFirstAvailableFileName(string fileNamePattern, int startNumber)

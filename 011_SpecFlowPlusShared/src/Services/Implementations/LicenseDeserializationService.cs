@@ -169,9 +169,9 @@ namespace SpecFlow.Plus.Shared.Services.Implementations
                 return FSharpOption<LicenseInfo>.Some(new LicenseInfo(
                     licenseKey: licenseKey,
                     issuedTo: issuedTo,
-                    maxProductBuild: dataToCheck[0],
-                    isProduction: Convert.ToBoolean(dataToCheck[6]),
-                    canBeUpgradedUntil: DeserializeDate(BitConverter.ToUInt16(dataToCheck, 4)),
+                    licenseVersion: dataToCheck[0],
+                    requiresActivation: Convert.ToBoolean(dataToCheck[6]),
+                    canUpgradeUntil: DeserializeDate(BitConverter.ToUInt16(dataToCheck, 4)),
                     validUntil: DeserializeDate(BitConverter.ToUInt16(dataToCheck, 2)),
                     licenseType: (LicenseType)dataToCheck[1]));
             }

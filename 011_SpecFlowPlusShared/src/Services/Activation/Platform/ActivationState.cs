@@ -7,5 +7,7 @@ namespace SpecFlow.Plus.Shared.Services.Activation.Platform
     {
         NotActivatedYet,
         LicenseExpired,
+        WithLegacyLicense,
+        WithoutLegacyLicense,
     }
 }

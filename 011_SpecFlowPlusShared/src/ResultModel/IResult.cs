@@ -1,0 +1,10 @@
+namespace SpecFlow.Plus.Shared.ResultModel
+{
+    public interface IResult
+    {
+    }
+
+    public interface IResult<out T> : IResult
+    {
+    }
+}
