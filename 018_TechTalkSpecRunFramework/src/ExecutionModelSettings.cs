@@ -19,6 +19,14 @@ namespace TechTalk.SpecRun.Framework
         public HostSettings Host { get; set; }
 
         /// <summary>
+        /// The same value as Model, under the name the target execution model settings use.
+        /// </summary>
+        public TestExecutionModel ExecutionModel { get => Model; set => Model = value; }
+        public TargetConfiguration Target { get; set; }
+        public FrameworkVersion FrameworkVersion { get; set; }
+        public string TestExecutionEngine { get; set; }
+
+        /// <summary>
         /// Only the two AppDomain models count as in-process. Unknown and every other model give
         /// false.
         /// </summary>

@@ -27,6 +27,8 @@ namespace TechTalk.SpecRun.Framework
 		/// </summary>
 		/// <param name="messageFormat">The message format that describes the error.</param>
 		/// <param name="arguments">The arguments of the error message.</param>
+		/// <remarks>A mismatched placeholder throws FormatException here; a lone Exception argument binds to
+		/// the (message, inner) overload instead.</remarks>
 		public SpecRunException(string messageFormat, params object[] arguments)
 			: base(string.Format(messageFormat, arguments))
 		{}
@@ -45,6 +47,7 @@ namespace TechTalk.SpecRun.Framework
 		/// </summary>
 		/// <param name="info">The <see cref="T:System.Runtime.Serialization.SerializationInfo"/> that holds the serialized object data about the exception being thrown.</param>
 		/// <param name="context">The <see cref="T:System.Runtime.Serialization.StreamingContext"/> that contains contextual information about the source or destination.</param>
+		/// <remarks>Required so [Serializable] instances can be deserialized.</remarks>
 		protected SpecRunException(
 		  SerializationInfo info,
 		  StreamingContext context)

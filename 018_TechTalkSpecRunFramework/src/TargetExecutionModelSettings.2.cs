@@ -10,7 +10,7 @@ namespace TechTalk.SpecRun.Framework
     /// Contains information about target execution model.
     /// </summary>
     [JsonConverter(typeof(TargetExecutionModelSettingsConverter))]
-    public class TargetExecutionModelSettings : ICurrentExecutionModelSettings
+    public partial class TargetExecutionModelSettings : ICurrentExecutionModelSettings
     {
         /// <summary>
         /// Current target execution environment.

@@ -5,7 +5,7 @@ using System.Runtime.Serialization;
 namespace TechTalk.SpecRun.Framework
 {
     [Serializable]
-    public class TargetExecutionModelSettings: Dictionary<string, ExecutionModelSettings>
+    public partial class TargetExecutionModelSettings: Dictionary<string, ExecutionModelSettings>
     {
         public TargetExecutionModelSettings()
         {

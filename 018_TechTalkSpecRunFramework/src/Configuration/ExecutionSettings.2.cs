@@ -9,24 +9,20 @@ namespace TechTalk.SpecRun.Framework.Configuration
     /// <summary>
     /// Execution options read from the Execution element.
     /// </summary>
-    [Serializable]
-    public class ExecutionSettings
+    public partial class ExecutionSettings
     {
+        /// <summary>
+        /// The same setting as IsDryRun, under the attribute name dryRun.
+        /// </summary>
         [XmlAttribute("dryRun")]
         [DefaultValue(false)]
-        public bool DryRun { get; set; }
-
-        [XmlAttribute("stopAfterFailures")]
-        public int StopAfterFailures { get; set; }
+        public bool DryRun { get => IsDryRun; set => IsDryRun = value; }
 
         /// <summary>
-        /// The effective count, set by the loader from TestThreadCountString and never serialized.
+        /// Raw XML text for the thread count; the loader sets TestThreadCount from it.
         /// </summary>
-        [XmlIgnore]
-        [JsonIgnore]
-        public int TestThreadCount { get; set; }
-
         [XmlAttribute("testThreads")]
+        [JsonIgnore]
         public string TestThreadCountString { get; set; }
 
         [XmlAttribute("testSchedulingMode")]

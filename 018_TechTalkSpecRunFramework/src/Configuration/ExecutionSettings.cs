@@ -10,7 +10,7 @@ namespace TechTalk.SpecRun.Framework.Configuration
     /// failures, and retrying failing tests twice.
     /// </summary>
     [Serializable]
-    public class ExecutionSettings
+    public partial class ExecutionSettings
     {
         public ExecutionSettings()
         {
@@ -27,23 +27,13 @@ namespace TechTalk.SpecRun.Framework.Configuration
         [XmlAttribute("stopAfterFailures")]
         public int StopAfterFailures { get; set; }
 
-        [XmlAttribute("testSchedulingMode")]
-        public TestSchedulingMode TestSchedulingMode { get; set; }
-
         /// <summary>
-        /// Not serialized to XML. The XML value comes in through TestThreadCountString, and
-        /// converting it into this property happens outside this class.
+        /// Not serialized to XML. The XML value comes in through TestThreadCountString (left out of
+        /// JSON, where this is used instead), and converting it into this property happens outside
+        /// this class.
         /// </summary>
         [XmlIgnore]
         public int TestThreadCount { get; set; }
-
-        /// <summary>
-        /// Raw XML text for the thread count. Left out of JSON, where TestThreadCount is used
-        /// instead.
-        /// </summary>
-        [XmlAttribute("testThreadCount")]
-        [JsonIgnore]
-        public string TestThreadCountString { get; set; }
 
         [XmlAttribute("retryFor")]
         public RetryMode RetryMode { get; set; }

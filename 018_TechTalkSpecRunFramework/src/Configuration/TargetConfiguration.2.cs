@@ -7,16 +7,12 @@ namespace TechTalk.SpecRun.Framework.Configuration
     /// <summary>
     /// Contains information about a specific target.
     /// </summary>
-    [Serializable]
-    public class TargetConfiguration
+    public partial class TargetConfiguration
     {
         /// <summary>
         /// Only the name comes from XML; execution model settings are resolved later and not
         /// serialized.
         /// </summary>
-        [XmlAttribute("name")]
-        public string Name { get; set; }
-
         [XmlIgnore]
         [JsonIgnore]
         public TargetExecutionModelSettings TargetExecutionModelSettings { get; set; }

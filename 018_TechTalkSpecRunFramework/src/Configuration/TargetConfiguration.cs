@@ -8,7 +8,7 @@ namespace TechTalk.SpecRun.Framework.Configuration
     /// </summary>
     [Serializable]
     [XmlType("Target")]
-    public class TargetConfiguration
+    public partial class TargetConfiguration
     {
         public TargetConfiguration()
         {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Xml.Serialization;
 using Newtonsoft.Json;
 
@@ -78,6 +79,21 @@ namespace TechTalk.SpecRun.Framework.Configuration
             VsTestSettings = new VSTestSettings();
             Host = new HostSettings();
             Targets = new List<TargetConfiguration>();
+        }
+
+        [XmlIgnore]
+        [JsonIgnore]
+        public bool IsDryRun => ExecutionSettings.IsDryRun;
+
+        /// <summary>
+        /// The execution model settings of the test threads, resolved ones first; a thread whose
+        /// settings are not resolved yet gives none.
+        /// </summary>
+        public IEnumerable<ExecutionModelSettings> GetExecutionModelSettings()
+        {
+            return (ResolvedTestThreads ?? TestThreads)
+                .Where(testThread => testThread.ExecutionModelSettings != null)
+                .SelectMany(testThread => testThread.ExecutionModelSettings.Values);
         }
 
         /// <summary>

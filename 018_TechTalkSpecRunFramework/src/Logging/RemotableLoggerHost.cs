@@ -9,9 +9,9 @@ namespace TechTalk.SpecRun.Framework.Logging
         /// <summary>
         /// Every call is forwarded unchanged to this logger.
         /// </summary>
-        private readonly ITestLogger _logger;
+        private readonly global::SpecFlow.Plus.Shared.Services.Logging.ITestLogger _logger;
 
-        public RemotableLoggerHost(ITestLogger logger)
+        public RemotableLoggerHost(global::SpecFlow.Plus.Shared.Services.Logging.ITestLogger logger)
         {
             _logger = logger;
         }

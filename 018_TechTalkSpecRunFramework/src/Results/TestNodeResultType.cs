@@ -11,7 +11,10 @@ namespace TechTalk.SpecRun.Framework.Results
     public enum TestNodeResultType
     {
         Unknown                 = 0,
+        Running                 = 000 + 010,
         Succeeded               = 000 + 110, 
+        Success                 = Succeeded,
+        Passed                  = Succeeded,
         Ignored                 = 200 + 010, 
         Pending                 = 300 + 010, 
         NothingToRun            = 400 + 010,
@@ -23,6 +26,8 @@ namespace TechTalk.SpecRun.Framework.Results
         InitializationFailed    = 500 + 050, 
         FrameworkError          = 600 + 010, 
         ConfigurationError      = 600 + 020,
-        InvalidLicense          = 999
+        Error                   = ConfigurationError,
+        InvalidLicense          = 999,
+        SpecRunError            = InvalidLicense
     }
 }

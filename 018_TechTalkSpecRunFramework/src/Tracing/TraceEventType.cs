@@ -16,5 +16,6 @@ namespace TechTalk.SpecRun.Framework.Tracing
         Cleanup = 5,
         
         Test = 6,
+        Execution = Test,
     }
 }
