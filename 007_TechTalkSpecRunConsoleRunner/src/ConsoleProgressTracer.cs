@@ -5,14 +5,11 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Threading;
-using SpecFlow.Plus.Shared.Reflection;
 using SpecFlow.Plus.Shared.Threading;
 using TechTalk.SpecRun.Framework;
 using TechTalk.SpecRun.Framework.Configuration;
-using TechTalk.SpecRun.Framework.Load;
 using TechTalk.SpecRun.Framework.Logging;
 using TechTalk.SpecRun.Framework.Results;
-using TechTalk.SpecRun.Framework.TestOrchestration;
 using TechTalk.SpecRun.Framework.TestSuiteStructure;
 
 namespace TechTalk.SpecRun.ConsoleRunner
@@ -310,12 +307,13 @@ namespace TechTalk.SpecRun.ConsoleRunner
 
         public void TestRunFinished(TestRunResult testRunResult)
         {
-            // The watcher thread may still be polling, so it is aborted before the final status is
-            // drawn; the reference is cleared so a second call does nothing.
+            // The watcher thread may still be polling, so it is told to stop (it leaves at its next
+            // poll) before the final status is drawn; the reference is cleared so a second call
+            // does nothing.
             if (ctrlCThread != null)
             {
                 if (ctrlCThread.IsAlive)
-                    ctrlCThread.Abort();
+                    cancelling = true;
                 ctrlCThread = null;
             }
 

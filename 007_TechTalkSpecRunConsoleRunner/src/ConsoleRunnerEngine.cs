@@ -1,4 +1,5 @@
 #nullable enable
+using ITestLogger = SpecFlow.Plus.Shared.Services.Logging.ITestLogger;
 using System;
 using System.Collections.Generic;
 using System.IO;

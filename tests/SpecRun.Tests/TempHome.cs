@@ -12,19 +12,29 @@ namespace SpecRun.Tests
         private readonly string _oldHome = Environment.GetEnvironmentVariable("HOME");
         private readonly string _oldData = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
 
-        public TempHome()
+        private readonly bool _setProcessEnvironment;
+
+        public TempHome(bool setProcessEnvironment = true)
         {
+            _setProcessEnvironment = setProcessEnvironment;
             Path = Directory.CreateTempSubdirectory("specrun-home-").FullName;
-            Environment.SetEnvironmentVariable("HOME", Path);
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", System.IO.Path.Combine(Path, ".local", "share"));
+            if (setProcessEnvironment)
+            {
+                Environment.SetEnvironmentVariable("HOME", Path);
+                Environment.SetEnvironmentVariable("XDG_DATA_HOME", System.IO.Path.Combine(Path, ".local", "share"));
+            }
         }
 
         public string Path { get; }
 
         public void Dispose()
         {
-            Environment.SetEnvironmentVariable("HOME", _oldHome);
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", _oldData);
+            if (_setProcessEnvironment)
+            {
+                Environment.SetEnvironmentVariable("HOME", _oldHome);
+                Environment.SetEnvironmentVariable("XDG_DATA_HOME", _oldData);
+            }
+
             try { Directory.Delete(Path, true); } catch (IOException) { }
         }
     }

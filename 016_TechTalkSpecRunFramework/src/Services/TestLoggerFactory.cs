@@ -1,3 +1,4 @@
+using ITestLogger = SpecFlow.Plus.Shared.Services.Logging.ITestLogger;
 using Microsoft.FSharp.Core;
 using SpecFlow.Plus.Shared.Services;
 using SpecFlow.Plus.Shared.Services.Logging;
