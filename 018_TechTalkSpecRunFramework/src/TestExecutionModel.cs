@@ -11,6 +11,8 @@ namespace TechTalk.SpecRun.Framework
         AppDomain,
         OutProc,
         Remote,
-        SharedAppDomain
+        SharedAppDomain,
+        InProc = AppDomain,
+        OutOfProc = OutProc
     }
 }
