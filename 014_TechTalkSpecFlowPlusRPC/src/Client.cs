@@ -9,7 +9,7 @@ namespace TechTalk.SpecFlow.Plus.RPC
     /// Client end of a named-pipe JSON-RPC link; Connect must run before Invoke, or _jsonRpc is
     /// still null.
     /// </summary>
-    public class Client : IDisposable
+    public class Client : IRpcClient
     {
         private readonly string _namedPipeName;
         private readonly Action<string> _logAction;

@@ -7,7 +7,7 @@ namespace TechTalk.SpecFlow.Plus.RPC
     /// <summary>
     /// Hosts one implementation object whose public methods the connected client can call.
     /// </summary>
-    public class Server : IDisposable
+    public class Server : IRpcServer
     {
         private readonly string _namedPipeName;
         private readonly object _implementation;

@@ -1,0 +1,23 @@
+using System.IO;
+using StreamJsonRpc;
+
+namespace TechTalk.SpecFlow.Plus.RPC
+{
+    public interface IJsonRpcFactory
+    {
+        JsonRpc Create(Stream stream, object implementation);
+    }
+
+    /// <summary>
+    /// The JsonRpc is returned before it listens, so converters can still be attached to it.
+    /// </summary>
+    public class JsonRpcFactory : IJsonRpcFactory
+    {
+        public JsonRpc Create(Stream stream, object implementation)
+        {
+            var jsonRpc = new JsonRpc(stream);
+            jsonRpc.AddLocalRpcTarget(implementation);
+            return jsonRpc;
+        }
+    }
+}
