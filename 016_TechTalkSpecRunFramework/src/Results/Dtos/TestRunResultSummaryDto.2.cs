@@ -6,7 +6,7 @@ namespace TechTalk.SpecRun.Framework.Results.Dtos {
     /// <summary>
     /// Counts are keyed by result type; a missing key is not an implied zero entry.
     /// </summary>
-    public class TestRunResultSummaryDto {
+    public partial class TestRunResultSummaryDto {
         public Dictionary<TestNodeResultType, int> ResultCounts { get; set; }
 
         /// <summary>

@@ -5,7 +5,7 @@ namespace TechTalk.SpecRun.Framework.Results.Dtos {
     /// <summary>
     /// Timing and failure details for a single test thread on one machine.
     /// </summary>
-    public class TestThreadResultDto {
+    public partial class TestThreadResultDto {
         public int ThreadId { get; set; }
 
         public string MachineName { get; set; }

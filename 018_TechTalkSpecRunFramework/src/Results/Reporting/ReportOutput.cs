@@ -8,6 +8,12 @@ namespace TechTalk.SpecRun.Framework.Results.Reporting
     [Serializable]
     public class ReportOutput
     {
+        /// <summary>
+        /// The report program prints this before the path of each report it wrote, one a line; the
+        /// runner reads the paths back from its output.
+        /// </summary>
+        public const string ReportFileGeneratedMessage = "Report file generated: ";
+
         public string ReportPathAndFileName { get; set; }
     }
 }
