@@ -21,6 +21,22 @@ namespace TechTalk.SpecRun.Framework
         private readonly IAssemblyReference _testAssemblyReference;
         private readonly Lazy<TestSuite> _testSuiteLazy;
 
+        public TestAssemblyExecutorState(ITestExecutionManager testExecutionManager, ITestSuiteNodeSequenceProvider testSuiteNodeSequenceProvider,
+            ITestExecutionReferenceFactory testExecutionReferenceFactory, ITestThreadExecutionContext testThreadExecutionContext,
+            IAssemblyReference testAssemblyReference, TestThreadState testThreadState, int threadId, string target)
+        {
+            _testExecutionManager = testExecutionManager;
+            _testSuiteNodeSequenceProvider = testSuiteNodeSequenceProvider;
+            _testExecutionReferenceFactory = testExecutionReferenceFactory;
+            TestThreadExecutionContext = testThreadExecutionContext;
+            _testAssemblyReference = testAssemblyReference;
+            TestThreadState = testThreadState;
+            _threadId = threadId;
+            Target = target;
+            // The suite is asked for once, when a test or node is first looked up.
+            _testSuiteLazy = new Lazy<TestSuite>(testExecutionManager.GetTestSuite);
+        }
+
         public TestSuite TestSuite => _testSuiteLazy.Value;
         public TestExecutionReference CurrentTestExecutionReference { get; private set; }
         public ITestThreadExecutionContext TestThreadExecutionContext { get; }

@@ -1,15 +1,18 @@
 using System;
 using TechTalk.SpecRun;
+using TechTalk.SpecRun.Framework;
 
 namespace SampleTests
 {
     public static class Hooks
     {
+        public static int InitializeCount, CleanupCount;
+
         [AssemblyInitialize]
-        public static void AssemblyInitialize() => Console.WriteLine("assembly initialize");
+        public static void AssemblyInitialize() => Console.WriteLine("assembly initialize " + ++InitializeCount);
 
         [AssemblyCleanup]
-        public static void AssemblyCleanup() => Console.WriteLine("assembly cleanup");
+        public static void AssemblyCleanup() => Console.WriteLine("assembly cleanup " + ++CleanupCount);
     }
 
     [Feature("Calculator", Description = "Simple arithmetics", Tags = new[] { "math" }, SourceFile = "Features/Calculator.feature", SourceLine = 2)]
@@ -52,5 +55,39 @@ namespace SampleTests
 
         [Scenario("Not ready yet", SourceLine = 7, IgnoreMessage = "Not implemented yet")]
         public void NotReadyYet() => throw new NotImplementedException();
+    }
+
+    [Feature("Unfinished", SourceFile = "Features/Unfinished.feature", SourceLine = 1)]
+    public class UnfinishedFeature
+    {
+        [Scenario("Pending step", SourceLine = 3)]
+        public void PendingStep() => throw new PendingTestException("No step definition for 'When I wait'");
+
+        [Scenario("Ignored at run time", SourceLine = 6)]
+        public void IgnoredAtRunTime() => throw new IgnoredTestException("Runs on Windows only");
+    }
+
+    [Feature("Broken set-up", SourceFile = "Features/BrokenSetup.feature", SourceLine = 1)]
+    public class BrokenSetupFeature
+    {
+        [FeatureInitialize]
+        public static void FeatureSetup() => throw new InvalidOperationException("The database is not reachable");
+
+        [Scenario("Read a row", SourceLine = 3)]
+        public void ReadARow() { }
+
+        [Scenario("Write a row", SourceLine = 6)]
+        public void WriteARow() { }
+    }
+
+    [Feature("Package dependency", SourceFile = "Features/PackageDependency.feature", SourceLine = 1)]
+    public class PackageDependencyFeature
+    {
+        [Scenario("Parse a feature", SourceLine = 3)]
+        public void ParseAFeature()
+        {
+            if (new Gherkin.Parser().Parse(new System.IO.StringReader("Feature: Parsed")).Feature.Name != "Parsed")
+                throw new InvalidOperationException("The feature was not parsed");
+        }
     }
 }

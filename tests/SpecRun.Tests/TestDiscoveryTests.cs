@@ -15,7 +15,7 @@ namespace SpecRun.Tests
     {
         private static readonly string SampleFolder = Path.Combine(AppContext.BaseDirectory, "SampleTests");
 
-        private static TestSuite Discover(string profileXml)
+        internal static TestSuite Discover(string profileXml)
         {
             var profile = new TestProfileLoader().LoadTestProfileFromXml(
                 "<TestProfile xmlns=\"http://www.specflow.org/schemas/plus/TestProfile/1.5\">" + profileXml + "</TestProfile>");
@@ -26,7 +26,7 @@ namespace SpecRun.Tests
                 new AssemblyMethodFinder(referenceFactory, taskExecutorFactory), new FilterExpressionParser()).GetTestSuite(profile);
         }
 
-        private const string SampleTests = "<TestAssemblyPaths><TestAssemblyPath>SampleTests.dll</TestAssemblyPath></TestAssemblyPaths>";
+        internal const string SampleTests = "<TestAssemblyPaths><TestAssemblyPath>SampleTests.dll</TestAssemblyPath></TestAssemblyPaths>";
 
         private static string Describe(ITaskExecutor executor) => executor switch
         {
@@ -55,10 +55,18 @@ namespace SpecRun.Tests
                 "2 TestAssembly:SampleTests () [] : | - | -",
                 "3 Feature:Calculator (Simple arithmetics) [math] Features/Calculator.feature:2 | new SampleTests.CalculatorFeature + static FeatureSetup | static FeatureTearDown",
                 "4 Feature:Console output () [] Features/ConsoleOutput.feature:1 | new SampleTests.ConsoleOutputFeature | -",
-                "5 Scenario:Add two numbers () [smoke] Features/Calculator.feature:6 | instance ScenarioSetup | instance ScenarioTearDown | instance AddTwoNumbers",
-                "6 Scenario:Divide by zero (Fails with an exception) [failing] Features/Calculator.feature:11 | instance ScenarioSetup | instance ScenarioTearDown | instance DivideByZero",
-                "7 Scenario:Write a line () [smoke,console] Features/ConsoleOutput.feature:3 | - | - | instance WriteALine",
-                "8 Scenario:Not ready yet () [] Features/ConsoleOutput.feature:7 Not implemented yet| - | - | instance NotReadyYet"
+                "5 Feature:Unfinished () [] Features/Unfinished.feature:1 | new SampleTests.UnfinishedFeature | -",
+                "6 Feature:Broken set-up () [] Features/BrokenSetup.feature:1 | new SampleTests.BrokenSetupFeature + static FeatureSetup | -",
+                "7 Feature:Package dependency () [] Features/PackageDependency.feature:1 | new SampleTests.PackageDependencyFeature | -",
+                "8 Scenario:Add two numbers () [smoke] Features/Calculator.feature:6 | instance ScenarioSetup | instance ScenarioTearDown | instance AddTwoNumbers",
+                "9 Scenario:Divide by zero (Fails with an exception) [failing] Features/Calculator.feature:11 | instance ScenarioSetup | instance ScenarioTearDown | instance DivideByZero",
+                "10 Scenario:Write a line () [smoke,console] Features/ConsoleOutput.feature:3 | - | - | instance WriteALine",
+                "11 Scenario:Not ready yet () [] Features/ConsoleOutput.feature:7 Not implemented yet| - | - | instance NotReadyYet",
+                "12 Scenario:Pending step () [] Features/Unfinished.feature:3 | - | - | instance PendingStep",
+                "13 Scenario:Ignored at run time () [] Features/Unfinished.feature:6 | - | - | instance IgnoredAtRunTime",
+                "14 Scenario:Read a row () [] Features/BrokenSetup.feature:3 | - | - | instance ReadARow",
+                "15 Scenario:Write a row () [] Features/BrokenSetup.feature:6 | - | - | instance WriteARow",
+                "16 Scenario:Parse a feature () [] Features/PackageDependency.feature:3 | - | - | instance ParseAFeature"
             }, suite.GetNodeSequence().Select(Describe));
             var assembly = (TestAssemblyCollection)suite.GetTestNode(2);
             Assert.Equal(Path.Combine(SampleFolder, "SampleTests.dll"), assembly.AssemblyReference.Location);
@@ -73,7 +81,9 @@ namespace SpecRun.Tests
             var suite = Discover(SampleTests + "<Filter>!@failing</Filter>" +
                                  "<Targets><Target name=\"Console\"><Filter>@console</Filter></Target><Target name=\"All\" /></Targets>");
 
-            Assert.Equal(new[] { "Console/Console output/Write a line", "All/Calculator/Add two numbers", "All/Console output/Write a line", "All/Console output/Not ready yet" },
+            Assert.Equal(new[] { "Console/Console output/Write a line", "All/Calculator/Add two numbers", "All/Console output/Write a line", "All/Console output/Not ready yet",
+                    "All/Unfinished/Pending step", "All/Unfinished/Ignored at run time", "All/Broken set-up/Read a row", "All/Broken set-up/Write a row",
+                    "All/Package dependency/Parse a feature" },
                 suite.GetTestSequence().Select(scenario => $"{scenario.TestTarget}/{scenario.Parent.Title}/{scenario.Title}"));
             Assert.Equal(new[] { "Console output" }, suite.GetTestNode(1).GetMostRootChildNodesOf(TestNodeType.Feature).Select(feature => feature.Title));
         }

@@ -4,7 +4,7 @@ using TechTalk.SpecRun.Framework.Remoting;
 namespace TechTalk.SpecRun.Framework.Logging
 {
     [System.Serializable]
-    public class RemotableLoggerHost : RemotableObjectHost, ITestLogger, System.IDisposable
+    public class RemotableLoggerHost : RemotableObjectHost, global::SpecFlow.Plus.Shared.Services.Logging.ITestLogger, System.IDisposable
     {
         /// <summary>
         /// Every call is forwarded unchanged to this logger.

@@ -3,7 +3,7 @@ using System.IO;
 using System.Reflection;
 using System.Runtime.Loader;
 using SpecFlow.Plus.Shared.Services.Logging;
-using Internal.Microsoft.Extensions.DependencyModel;
+using Microsoft.Extensions.DependencyModel;
 
 namespace TechTalk.SpecRun.Framework.FrameworkDependent
 {

@@ -1,0 +1,7 @@
+namespace TechTalk.SpecRun.Framework
+{
+    public interface ISpecFlowCustomizations
+    {
+        void ApplyTestRunCustomizations();
+    }
+}

@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+using TechTalk.SpecRun.Framework.TaskExecutors;
+
+namespace TechTalk.SpecRun.Framework
+{
+    public interface ITestAssemblyExecutorsProvider
+    {
+        IEnumerable<ITaskExecutor> GetTestAssemblyInitializeExecutors();
+        IEnumerable<ITaskExecutor> GetTestAssemblyCleanupExecutors();
+    }
+}

@@ -1,0 +1,7 @@
+namespace TechTalk.SpecRun.Framework
+{
+    public class TestThreadExecutionContext : ITestThreadExecutionContext
+    {
+        public object TestInstance { get; set; }
+    }
+}

@@ -1,0 +1,18 @@
+using System;
+using SpecFlow.Plus.Shared.Services.Logging;
+
+namespace TechTalk.SpecRun.Framework.Remoting
+{
+    /// <summary>
+    /// Makes the isolated domains in which the in-process executors run a test assembly's tests.
+    /// </summary>
+    public interface IAppDomainManager
+    {
+        /// <summary>
+        /// Sets up a domain for the test assembly; disposing it unloads the domain.
+        /// </summary>
+        IDisposable CreateDomain(string testAssemblyFullPath, ITestLogger logger);
+
+        ITestAssemblyExecutor CreateTestAssemblyExecutor(IDisposable domain);
+    }
+}
