@@ -15,7 +15,7 @@ namespace TechTalk.SpecRun.Framework
             TestThreadId = testThreadId;
             BaseFolder = baseFolder;
             OutputFolder = outputFolder;
-            TestAssemblyPath = testAssemblyPath;
+            BaseFolderRelativeTestAssemblyPath = testAssemblyPath == null ? null : GetRelativePath(baseFolder, testAssemblyPath);
         }
 
         public int TestThreadId { get; }
@@ -23,11 +23,12 @@ namespace TechTalk.SpecRun.Framework
         public string OutputFolder { get; }
 
         /// <summary>
-        /// The full path of the test assembly.
+        /// The full path of the test assembly; it moves with the base folder (a relocation step
+        /// changes that).
         /// </summary>
-        public string TestAssemblyPath { get; set; }
+        public string TestAssemblyPath => BaseFolderRelativeTestAssemblyPath == null ? null : Path.GetFullPath(Path.Combine(BaseFolder, BaseFolderRelativeTestAssemblyPath));
 
-        public string BaseFolderRelativeTestAssemblyPath => TestAssemblyPath == null ? null : GetRelativePath(BaseFolder, TestAssemblyPath);
+        public string BaseFolderRelativeTestAssemblyPath { get; }
 
         public Dictionary<object, object> CustomData { get; } = new Dictionary<object, object>();
 

@@ -1,3 +1,4 @@
+using ITestLogger = SpecFlow.Plus.Shared.Services.Logging.ITestLogger;
 using SpecFlow.Plus.Shared.Services;
 using SpecFlow.Plus.Shared.Services.Logging;
 using TechTalk.SpecRun.Framework.Execution.OutOfProc;

@@ -103,7 +103,7 @@ namespace SpecRun.Tests
             foreach (var test in new[] { "Calculator / Add two numbers: Passed", "Calculator / Divide by zero: Failed",
                          "Console output / Write a line: Passed", "Console output / Not ready yet: Ignored" })
             {
-                Assert.Contains($"<h3>Default / SampleTests / {test}</h3>", html);
+                Assert.Contains($"<h3>SampleTests / {test}</h3>", html);
             }
 
             Assert.Contains("<td>When</td><td>Failed</td><td>00:00:01</td>\n<td><pre>Running Divide by zero\nAttempted to divide by zero.</pre>", html);

@@ -9,6 +9,7 @@ using TechTalk.SpecRun.Framework.Configuration;
 using TechTalk.SpecRun.Framework.Execution;
 using TechTalk.SpecRun.Framework.Filtering;
 using TechTalk.SpecRun.Framework.Services;
+using TechTalk.SpecRun.Framework.TestThreads;
 
 namespace TechTalk.SpecRun.ConsoleRunner.Infrastructure
 {
@@ -32,6 +33,9 @@ namespace TechTalk.SpecRun.ConsoleRunner.Infrastructure
             container.RegisterTypeAs<TestProfilePreparer, ITestProfilePreparer>();
             container.RegisterTypeAs<EnvironmentPreparer, IEnvironmentPreparer>();
             container.RegisterTypeAs<EnvironmentFacade, IEnvironment>();
+            container.RegisterTypeAs<NetCoreCanRunMultipleTestThreadsRule, ICanRunMultipleTestThreadsRule>();
+            container.RegisterTypeAs<EffectiveExecutionModelSettingsCalculator, IEffectiveExecutionModelSettingsCalculator>();
+            container.RegisterTypeAs<ExecutionContainerBuilder, IExecutionContainerBuilder>();
             container.RegisterTypeAs<ExecutionEngine, IExecutionEngine>();
             return container;
         }

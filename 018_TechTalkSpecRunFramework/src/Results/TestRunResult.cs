@@ -62,9 +62,12 @@ namespace TechTalk.SpecRun.Framework.Results
         public string Title => TestNode.Title;
 
         /// <summary>
-        /// The titles of the test's parents, root first, without the test suite.
+        /// The titles of the test's parents, root first, without the test suite and the default
+        /// target.
         /// </summary>
-        public IEnumerable<string> ParentTitles => TestNode.GetParentChain(false).FindAll(node => node.Type != TestNodeType.TestSuite).ConvertAll(node => node.Title);
+        public IEnumerable<string> ParentTitles => TestNode.GetParentChain(false)
+            .FindAll(node => node.Type != TestNodeType.TestSuite && !(node.Type == TestNodeType.Target && node.Title == TestSuiteStructure.TestNode.DEFAULT_TARGET))
+            .ConvertAll(node => node.Title);
 
         public List<TestItemExecutionResult> Executions { get; set; } = new List<TestItemExecutionResult>();
     }
