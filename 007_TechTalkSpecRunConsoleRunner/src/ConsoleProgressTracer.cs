@@ -10,6 +10,7 @@ using TechTalk.SpecRun.Framework;
 using TechTalk.SpecRun.Framework.Configuration;
 using TechTalk.SpecRun.Framework.Logging;
 using TechTalk.SpecRun.Framework.Results;
+using TechTalk.SpecRun.Framework.TestOrchestration;
 using TechTalk.SpecRun.Framework.TestSuiteStructure;
 
 namespace TechTalk.SpecRun.ConsoleRunner
