@@ -88,7 +88,17 @@ namespace TechTalk.SpecRun.Framework
             {
                 foreach (var entry in executors.Values)
                 {
-                    entry.Executor.DeInitialize();
+                    // An executor that failed, e.g. one whose process ended, may fail here too.
+                    try
+                    {
+                        entry.Executor.DeInitialize();
+                    }
+                    catch (Exception exception)
+                    {
+                        testThreadError = testThreadError ?? exception;
+                        _testThreadLogger.Log("Test thread executor could not be de-initialized: " + exception.Message);
+                    }
+
                     entry.Executor.Dispose();
                     _deploymentTransformationStepFactory.Restore(entry.AppliedSteps, entry.DeploymentContext);
                 }

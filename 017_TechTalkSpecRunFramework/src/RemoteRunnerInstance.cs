@@ -4,6 +4,7 @@ using SpecFlow.Plus.Shared.ResultModel;
 using SpecFlow.Plus.Shared.Services;
 using SpecFlow.Plus.Shared.Services.Logging;
 using TechTalk.SpecFlow.Plus.RPC;
+using TechTalk.SpecRun.Framework.Messages;
 
 namespace TechTalk.SpecRun.Framework
 {

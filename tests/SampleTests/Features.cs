@@ -50,8 +50,17 @@ namespace SampleTests
     [Feature("Console output", SourceFile = "Features/ConsoleOutput.feature", SourceLine = 1)]
     public class ConsoleOutputFeature
     {
+        /// <summary>
+        /// Run by an executor program while SAMPLETESTS_EXIT_EXECUTOR is set, it ends the executor's process.
+        /// </summary>
         [Scenario("Write a line", Tags = new[] { "smoke", "console" }, SourceLine = 3)]
-        public void WriteALine() => Console.WriteLine("Hello from a scenario");
+        public void WriteALine()
+        {
+            Console.WriteLine("Hello from a scenario");
+            if (Environment.GetEnvironmentVariable("SAMPLETESTS_EXIT_EXECUTOR") != null &&
+                System.Reflection.Assembly.GetEntryAssembly()?.GetName().Name.StartsWith("TechTalk.SpecRun.Framework.Executor") == true)
+                Environment.Exit(3);
+        }
 
         [Scenario("Not ready yet", SourceLine = 7, IgnoreMessage = "Not implemented yet")]
         public void NotReadyYet() => throw new NotImplementedException();
