@@ -4,12 +4,7 @@ using SpecFlow.Plus.Shared.Services.Logging;
 using TechTalk.SpecRun.ConsoleRunner.Converters;
 using TechTalk.SpecRun.ConsoleRunner.Executors;
 using TechTalk.SpecRun.ConsoleRunner.ProgramParameters;
-using TechTalk.SpecRun.Framework;
-using TechTalk.SpecRun.Framework.Configuration;
-using TechTalk.SpecRun.Framework.Execution;
-using TechTalk.SpecRun.Framework.Filtering;
-using TechTalk.SpecRun.Framework.Services;
-using TechTalk.SpecRun.Framework.TestThreads;
+using TechTalk.SpecRun.Framework.Infrastructure.Extensions;
 
 namespace TechTalk.SpecRun.ConsoleRunner.Infrastructure
 {
@@ -27,16 +22,7 @@ namespace TechTalk.SpecRun.ConsoleRunner.Infrastructure
             container.RegisterTypeAs<ProgramExecutor, IProgramExecutor>();
             container.RegisterTypeAs<ToolIntegrationConverter, IConverter<string, ToolIntegration>>();
             container.RegisterTypeAs<ConsoleRunnerEngineConfigurationProvider, IConsoleRunnerEngineConfigurationProvider>();
-            container.RegisterTypeAs<ProcessorCount, IProcessorCount>();
-            container.RegisterTypeAs<TestProfileLoader, ITestProfileLoader>();
-            container.RegisterTypeAs<FilterExpressionParser, IFilterExpressionParser>();
-            container.RegisterTypeAs<TestProfilePreparer, ITestProfilePreparer>();
-            container.RegisterTypeAs<EnvironmentPreparer, IEnvironmentPreparer>();
-            container.RegisterTypeAs<EnvironmentFacade, IEnvironment>();
-            container.RegisterTypeAs<NetCoreCanRunMultipleTestThreadsRule, ICanRunMultipleTestThreadsRule>();
-            container.RegisterTypeAs<EffectiveExecutionModelSettingsCalculator, IEffectiveExecutionModelSettingsCalculator>();
-            container.RegisterTypeAs<ExecutionContainerBuilder, IExecutionContainerBuilder>();
-            container.RegisterTypeAs<ExecutionEngine, IExecutionEngine>();
+            container.RegisterTestRunServices();
             return container;
         }
     }

@@ -3,10 +3,8 @@ using ITestLogger = SpecFlow.Plus.Shared.Services.Logging.ITestLogger;
 using TechTalk.SpecRun.Framework.Configuration;
 using TechTalk.SpecRun.Framework.Execution.OutOfProc;
 using TechTalk.SpecRun.Framework.Execution.SharedAppDomain;
-using TechTalk.SpecRun.Framework.Filtering;
 using TechTalk.SpecRun.Framework.Infrastructure.Extensions;
 using TechTalk.SpecRun.Framework.Logging;
-using TechTalk.SpecRun.Framework.TestSuiteProviders;
 
 namespace TechTalk.SpecRun.Framework.Execution
 {
@@ -23,12 +21,7 @@ namespace TechTalk.SpecRun.Framework.Execution
             container.RegisterInstanceAs(executionConfiguration);
             container.RegisterInstanceAs<ITestLogger>(executionConfiguration.Logger);
             container.RegisterInstanceAs<ITestRunTracerBroker>(new TestRunTracerBroker(executionConfiguration.TestRunTracer));
-            container.RegisterTypeAs<TestHierarchyFactory, ITestHierarchyFactory>();
-            container.RegisterTypeAs<ReferenceFactory, IReferenceFactory>();
-            container.RegisterTypeAs<TaskExecutorFactory, ITaskExecutorFactory>();
-            container.RegisterTypeAs<AssemblyMethodFinder, IAssemblyMethodFinder>();
-            container.RegisterTypeAs<FilterExpressionParser, IFilterExpressionParser>();
-            container.RegisterTypeAs<TestSuiteProvider, ITestSuiteProvider>();
+            container.RegisterTestDiscovery();
             container.RegisterTypeAs<TestThreadLoggerFactory, ITestThreadLoggerFactory>();
             container.RegisterTypeAs<TestExecutionConfigurationFactory, ITestExecutionConfigurationFactory>();
             container.RegisterTypeAs<TestThreadFactory, ITestThreadFactory>();

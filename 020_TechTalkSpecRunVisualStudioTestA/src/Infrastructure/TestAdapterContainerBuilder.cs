@@ -4,13 +4,7 @@ using Microsoft.VisualStudio.TestPlatform.ObjectModel.Logging;
 using SpecFlow.Plus.Shared;
 using IOutputService = SpecFlow.Plus.Shared.Services.IOutputService;
 using SpecFlow.Plus.Shared.Services.Logging;
-using TechTalk.SpecRun.Framework;
-using TechTalk.SpecRun.Framework.Configuration;
-using TechTalk.SpecRun.Framework.Execution;
-using TechTalk.SpecRun.Framework.Filtering;
-using TechTalk.SpecRun.Framework.Services;
-using TechTalk.SpecRun.Framework.TestSuiteProviders;
-using TechTalk.SpecRun.Framework.TestThreads;
+using TechTalk.SpecRun.Framework.Infrastructure.Extensions;
 using TechTalk.SpecRun.VisualStudio.TestAdapter.Discovery;
 using TechTalk.SpecRun.VisualStudio.TestAdapter.Execution;
 using TechTalk.SpecRun.VisualStudio.TestAdapter.Services;
@@ -31,11 +25,7 @@ namespace TechTalk.SpecRun.VisualStudio.TestAdapter.Infrastructure
             container.RegisterInstanceAs(discoveryContext);
             container.RegisterInstanceAs(testCaseDiscoverySink);
             container.RegisterTypeAs<VsTestTestCaseCollector, ITestCaseCollector>();
-            container.RegisterTypeAs<TestHierarchyFactory, ITestHierarchyFactory>();
-            container.RegisterTypeAs<ReferenceFactory, IReferenceFactory>();
-            container.RegisterTypeAs<TaskExecutorFactory, ITaskExecutorFactory>();
-            container.RegisterTypeAs<AssemblyMethodFinder, IAssemblyMethodFinder>();
-            container.RegisterTypeAs<TestSuiteProvider, ITestSuiteProvider>();
+            container.RegisterTestDiscovery();
             return container;
         }
 
@@ -48,9 +38,6 @@ namespace TechTalk.SpecRun.VisualStudio.TestAdapter.Infrastructure
             container.RegisterTypeAs<SingleSourceTestExecutor, ISingleSourceTestExecutor>();
             container.RegisterTypeAs<SingleSourceTestExecutorContainerBuilder, ISingleSourceTestExecutorContainerBuilder>();
             container.RegisterTypeAs<CombineTestResultFactory, ICombineTestResultFactory>();
-            container.RegisterTypeAs<EnvironmentPreparer, IEnvironmentPreparer>();
-            container.RegisterTypeAs<ExecutionContainerBuilder, IExecutionContainerBuilder>();
-            container.RegisterTypeAs<ExecutionEngine, IExecutionEngine>();
             return container;
         }
 
@@ -61,13 +48,7 @@ namespace TechTalk.SpecRun.VisualStudio.TestAdapter.Infrastructure
             container.RegisterTypeAs<MessageLoggerOutputService, IOutputService>();
             container.RegisterTypeAs<MessageLoggerTestLogger, ITestLogger>();
             container.Resolve<ILogger>().AttachTestLogger(container.Resolve<ITestLogger>());
-            container.RegisterTypeAs<ProcessorCount, IProcessorCount>();
-            container.RegisterTypeAs<TestProfileLoader, ITestProfileLoader>();
-            container.RegisterTypeAs<FilterExpressionParser, IFilterExpressionParser>();
-            container.RegisterTypeAs<TestProfilePreparer, ITestProfilePreparer>();
-            container.RegisterTypeAs<EnvironmentFacade, IEnvironment>();
-            container.RegisterTypeAs<NetCoreCanRunMultipleTestThreadsRule, ICanRunMultipleTestThreadsRule>();
-            container.RegisterTypeAs<EffectiveExecutionModelSettingsCalculator, IEffectiveExecutionModelSettingsCalculator>();
+            container.RegisterTestRunServices();
             container.RegisterTypeAs<TestProfileProvider, ITestProfileProvider>();
             container.RegisterTypeAs<SpecFlowPlusRunnerSourceValidator, ISpecFlowPlusRunnerSourceValidator>();
             container.RegisterTypeAs<ProcessInfoService, IProcessInfoService>();
