@@ -112,7 +112,7 @@ namespace TechTalk.SpecRun.ConsoleRunner
         /// <summary>
         /// TeamCity's escaping: a vertical bar before |, ', [, ], and n / r for line breaks.
         /// </summary>
-        public static string Escape(string value)
+        private static string Escape(string value)
         {
             return (value ?? "")
                 .Replace("|", "||")

@@ -5,7 +5,7 @@ namespace TechTalk.SpecFlow.Plus.RPC
 {
     /// <summary>
     /// Hosts one implementation object for one connecting client. The action runs on the attached
-    /// JsonRpc before it handles any message.
+    /// JsonRpc (before RpcServer handles any message).
     /// </summary>
     public interface IRpcServer : IDisposable
     {

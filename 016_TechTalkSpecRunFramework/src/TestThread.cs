@@ -70,7 +70,8 @@ namespace TechTalk.SpecRun.Framework
                         executors.Add(key, entry);
                     }
 
-                    nextTestId = entry.Executor.RunTests(new TestThreadState(nextTestId, null))?.NextTestId;
+                    // A retry queued after the executor found no next test is asked for again.
+                    nextTestId = entry.Executor.RunTests(new TestThreadState(nextTestId, null))?.NextTestId ?? executionManager.GetNextTest(threadId);
                 }
 
                 if (executionManager.GetIsCancelled())

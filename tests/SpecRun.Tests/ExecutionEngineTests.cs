@@ -102,19 +102,28 @@ namespace SpecRun.Tests
             Assert.Contains("Scenario: Add two numbers (in Calculator)... Done on thread #0", output);
             Assert.Contains("Result: InitializationFailed", output);
             Assert.Contains("Thread #0: ", File.ReadAllText(Path.Combine(outputFolder, "run.log")));
-            Assert.True(File.Exists(Assert.Single(result.Reports).ReportPathAndFileName));
+            var html = File.ReadAllText(Assert.Single(result.Reports).ReportPathAndFileName);
+            Assert.Contains("<h1>Sample Sample: test run</h1>", html);
+            Assert.Contains("<tr><th>Failed</th><td>1</td></tr>", html);
+            // Under mono the name of Succeeded is Passed, one of its aliases.
+            Assert.Contains("<h3>SampleTests / Calculator / Add two numbers: Passed</h3>", html);
+            Assert.Contains("<h3>SampleTests / Calculator / Divide by zero (retry #2): Failed</h3>", html);
+            Assert.Contains("<h3>SampleTests / Console output / Not ready yet: Ignored</h3>", html);
         }
 
         [Theory]
         [InlineData("<Execution stopAfterFailures=\"0\" retryFor=\"Failing\" retryCount=\"2\" />", "",
             "Add two numbers x1, Divide by zero x3, Write a line x1, Pending step x1, Ignored at run time x1, Read a row x3, Write a row x3, Parse a feature x1")]
+        [InlineData("<Execution retryFor=\"Failing\" retryCount=\"2\" />", "<Filter>@failing</Filter>", "Divide by zero x3")]
         [InlineData("<Execution stopAfterFailures=\"1\" retryFor=\"None\" />", "", "Add two numbers x1, Divide by zero x1")]
         [InlineData("<Execution retryFor=\"None\" />", "<Filter>@smoke</Filter>", "Add two numbers x1, Write a line x1")]
         public void Retry_stop_after_failures_and_the_filter_decide_what_runs(string execution, string filter, string expected)
         {
-            var (result, _, _) = Run("<Report disable=\"true\" />" + execution + filter);
+            var (result, _, outputFolder) = Run("<Report disable=\"true\" />" + execution + filter);
 
             Assert.Equal(expected, Executions(result));
+            Assert.Empty(result.Reports);
+            Assert.Empty(Directory.GetFiles(outputFolder, "*.html"));
         }
 
         [Fact]

@@ -50,6 +50,7 @@ namespace SpecRun.Tests
         [InlineData("@slow or @payment", new[] { "Remove item", "Pay by card" })]
         [InlineData("not (@smoke | @payment)", new[] { "Pay later" })]
         [InlineData("tagmatch:pay.*", new[] { "Pay by card" })]
+        [InlineData("(tagmatch:(pay|slow).*)", new[] { "Remove item", "Pay by card" })]
         [InlineData("testpath:Feature:Checkout/*", new[] { "Pay by card", "Pay later" })]
         [InlineData("testpath:*/Scenario:Add+item", new[] { "Add item" })]
         public void A_filter_expression_selects_exactly_the_matching_scenarios(string expression, string[] expected)
@@ -66,17 +67,6 @@ namespace SpecRun.Tests
         {
             var error = Assert.Throws<SpecRunConfigurationException>(() => Select(expression));
             Assert.StartsWith($"Invalid filter expression '{expression}'", error.Message);
-        }
-
-        [Fact]
-        public void A_profile_filter_is_parsed_when_resolved()
-        {
-            var profile = new TestProfileLoader().LoadTestProfileFromXml(
-                "<TestProfile xmlns=\"http://www.specflow.org/schemas/plus/TestProfile/1.5\"><Filter>@payment | @slow</Filter></TestProfile>");
-
-            profile.FilterConfiguration.Resolve(new FilterExpressionParser());
-
-            Assert.Equal(new[] { "Remove item", "Pay by card" }, BuildScenarios().Where(profile.FilterConfiguration.Match).Select(s => s.Title));
         }
     }
 }

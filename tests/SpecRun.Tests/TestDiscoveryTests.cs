@@ -1,4 +1,7 @@
 using System;
+using SpecFlow.Plus.Shared;
+using TechTalk.SpecRun.Framework.Infrastructure.Extensions;
+using TechTalk.SpecRun.Framework.Services;
 using System.IO;
 using System.Linq;
 using TechTalk.SpecRun.Framework;
@@ -20,10 +23,9 @@ namespace SpecRun.Tests
             var profile = new TestProfileLoader().LoadTestProfileFromXml(
                 "<TestProfile xmlns=\"http://www.specflow.org/schemas/plus/TestProfile/1.5\">" + profileXml + "</TestProfile>");
             profile.TestProfileSettings.BaseFolder = SampleFolder;
-            var referenceFactory = new ReferenceFactory();
-            var taskExecutorFactory = new TaskExecutorFactory();
-            return new TestSuiteProvider(new TestHierarchyFactory(), referenceFactory, taskExecutorFactory,
-                new AssemblyMethodFinder(referenceFactory, taskExecutorFactory), new FilterExpressionParser()).GetTestSuite(profile);
+            var container = CommonContainerBuilder.Create().RegisterTestRunServices().RegisterTestDiscovery();
+            container.Resolve<ITestProfilePreparer>().PrepareTestProfile(profile);
+            return container.Resolve<ITestSuiteProvider>().GetTestSuite(profile);
         }
 
         internal const string SampleTests = "<TestAssemblyPaths><TestAssemblyPath>SampleTests.dll</TestAssemblyPath></TestAssemblyPaths>";

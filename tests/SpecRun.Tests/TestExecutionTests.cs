@@ -75,6 +75,10 @@ namespace SpecRun.Tests
                 new SharedAppDomainTestAssemblyExecutorHost(appDomainManager, sharedAppDomainHolder)
             };
             var firstTests = new[] { manager.GetNextTest(1), manager.GetNextTest(2) };
+            // The sample assembly is loaded once per process, so other runs may have counted before.
+            var hooks = assemblyReference.Resolve().GetType("SampleTests.Hooks");
+            object[] HookCounts() => new[] { "InitializeCount", "CleanupCount" }.Select(field => (object)((int)hooks.GetField(field).GetValue(null))).ToArray();
+            var countsBefore = HookCounts();
 
             Task.WaitAll(Enumerable.Range(0, 2).Select(index => Task.Run(() =>
             {
@@ -100,8 +104,7 @@ namespace SpecRun.Tests
             Assert.Contains("scenario cleanup", manager.Results[suite.GetTestSequence().First().Id].BusinessMessages);
             Assert.Equal("Hello from a scenario", manager.Results[suite.GetTestSequence().Single(test => test.Title == "Write a line").Id].BusinessMessages.Trim());
             Assert.Contains("Pending: No step definition for 'When I wait'", manager.Results[suite.GetTestSequence().Single(test => test.Title == "Pending step").Id].TechMessages);
-            var hooks = assemblyReference.Resolve().GetType("SampleTests.Hooks");
-            Assert.Equal(new object[] { 1, 1 }, new[] { "InitializeCount", "CleanupCount" }.Select(field => hooks.GetField(field).GetValue(null)));
+            Assert.Equal(countsBefore.Select(count => (object)((int)count + 1)), HookCounts());
         }
     }
 }

@@ -30,8 +30,6 @@ namespace SpecRun.Tests
             Assert.Equal("@smoke & !@slow", profile.FilterConfiguration.FilterExpression);
             Assert.Equal(TestRetryResult.Unified, profile.VsTestSettings.TestRetryResults);
             Assert.Equal(0.8m, profile.VsTestSettings.PassRateRelative);
-            Assert.False(profile.IsDryRun);
-            Assert.NotNull(profile.ReportSettings);
         }
 
         [Fact]

@@ -8,5 +8,4 @@ namespace SpecFlow.Plus.Shared.Threading;
 public static class ThreadApartmentState
 {
     public const ApartmentState STA = ApartmentState.STA;
-    public const ApartmentState MTA = ApartmentState.MTA;
 }

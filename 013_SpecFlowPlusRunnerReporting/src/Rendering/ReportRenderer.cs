@@ -46,17 +46,17 @@ namespace SpecFlow.Plus.Runner.Reporting.Rendering
             globals.Import("translate", new Func<TraceEvent, string>(traceEvent => _translator.Translate(traceEvent, testRunResult)));
             // No limit on loops or text: a run has as many tests and as much output as it has.
             var context = new TemplateContext { LoopLimit = 0, LimitToString = 0 };
-            if (!string.IsNullOrEmpty(reportConfigurationEntry.OutputCulture))
-            {
-                context.PushCulture(new CultureInfo(reportConfigurationEntry.OutputCulture));
-            }
-
-            context.PushGlobal(globals);
             try
             {
+                if (!string.IsNullOrEmpty(reportConfigurationEntry.OutputCulture))
+                {
+                    context.PushCulture(new CultureInfo(reportConfigurationEntry.OutputCulture));
+                }
+
+                context.PushGlobal(globals);
                 return template.Render(context).AsValueChoice<string, string>();
             }
-            catch (ScriptRuntimeException ex)
+            catch (Exception ex) when (ex is ScriptRuntimeException || ex is CultureNotFoundException)
             {
                 return $"The report template '{templateSource.Name}' failed: {ex.Message}".AsErrorChoice<string, string>();
             }

@@ -28,8 +28,10 @@ namespace SpecFlow.Plus.Runner.Reporting.Writers
             var filePath = reportConfigurationEntry.OutputFilePath;
             if (_incrementFilename && _fileSystemService.FileExists(filePath))
             {
-                var numberedFilePattern = Path.Combine(Path.GetDirectoryName(filePath),
-                    Path.GetFileNameWithoutExtension(filePath) + "_{0}" + Path.GetExtension(filePath));
+                // The path is a format pattern here, so its own braces are escaped.
+                string Escape(string text) => text.Replace("{", "{{").Replace("}", "}}");
+                var numberedFilePattern = Escape(Path.Combine(Path.GetDirectoryName(filePath), Path.GetFileNameWithoutExtension(filePath))) +
+                                          "_{0}" + Escape(Path.GetExtension(filePath));
                 filePath = _fileSystemService.GetFirstAvailableFileName(numberedFilePattern, 1).Value;
             }
 

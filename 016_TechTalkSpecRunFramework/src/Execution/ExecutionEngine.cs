@@ -54,7 +54,7 @@ namespace TechTalk.SpecRun.Framework.Execution
         /// then the result, its report and publishing. A failure of discovery or deployment ends
         /// the run with a framework error.
         /// </summary>
-        protected internal virtual TestRunResult RunTestSuite(TestProfile testProfile, TestRunExecutionConfiguration executionConfiguration, IObjectContainer parentObjectContainer)
+        internal TestRunResult RunTestSuite(TestProfile testProfile, TestRunExecutionConfiguration executionConfiguration, IObjectContainer parentObjectContainer)
         {
             var startTime = DateTime.Now;
             using (var container = _executionContainerBuilder.CreateContainer(testProfile, executionConfiguration, parentObjectContainer))

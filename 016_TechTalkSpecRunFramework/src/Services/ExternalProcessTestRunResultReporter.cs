@@ -14,7 +14,7 @@ namespace TechTalk.SpecRun.Framework.Services
     /// <summary>
     /// Writes the run result to a temp file and starts the report program on it; the paths of the
     /// reports it wrote go into the result's Reports. The program itself writes none when the
-    /// profile disables reports.
+    /// profile disables reports; a program that can't be started gives false.
     /// </summary>
     public class ExternalProcessTestRunResultReporter : ITestRunResultReporter
     {
@@ -87,7 +87,16 @@ namespace TechTalk.SpecRun.Framework.Services
                     if (args.Data != null) _logger.Error(args.Data);
                 };
 
-                process.Start();
+                try
+                {
+                    process.Start();
+                }
+                catch (System.ComponentModel.Win32Exception ex)
+                {
+                    _logger.Error($"The report program could not be started: {ex.Message}");
+                    return false;
+                }
+
                 process.BeginOutputReadLine();
                 process.BeginErrorReadLine();
                 // Without a timeout this also waits until both outputs are read to their end.

@@ -12,7 +12,7 @@ namespace TechTalk.SpecRun.Framework.TestOrchestration
     /// <summary>
     /// Hands the tests of a suite to the test threads and records what they report. Tests go out
     /// in suite order (Sequential, Adaptive) or shuffled (Random); a test that is retried comes
-    /// next; after StopAfterFailures failed tests (0: never) or a cancellation no test goes out.
+    /// before the rest; after StopAfterFailures failed tests (0: never) or a cancellation no test goes out.
     /// A thread with a test affinity gets only the tests that match it. Ignored tests are not
     /// run: they get their result when the run starts.
     /// </summary>
@@ -27,6 +27,7 @@ namespace TechTalk.SpecRun.Framework.TestOrchestration
         private readonly Dictionary<int, TestItemResult> _testResults = new Dictionary<int, TestItemResult>();
         private readonly Dictionary<int, TestThreadResult> _threadResults = new Dictionary<int, TestThreadResult>();
         private readonly Dictionary<int, FilterConfiguration> _testAffinities;
+        private readonly HashSet<(int TestId, int ExecutionIndex)> _queuedRetries = new HashSet<(int, int)>();
         private int _scheduleOrder;
         private int _executionOrder;
         private int _failedTestCount;
@@ -140,10 +141,14 @@ namespace TechTalk.SpecRun.Framework.TestOrchestration
             lock (_synchRoot)
             {
                 GetExecution(testExecutionId).Result = new TestNodeResult(preliminaryTestResult, new List<TraceEvent>());
-                // The executor asks for its next test before the final result, so a failure that
-                // reaches the limit stops the run here already.
-                if (preliminaryTestResult.GetGroup() == TestNodeResultTypeGroup.Failure && !WillRetry(testExecutionId, preliminaryTestResult) &&
-                    _executionSettings.StopAfterFailures > 0 && _failedTestCount + 1 >= _executionSettings.StopAfterFailures)
+                // The executor asks for its next test before the final result, so the retry is
+                // queued, and a failure that reaches the limit stops the run, here already.
+                if (WillRetry(testExecutionId, preliminaryTestResult))
+                {
+                    QueueRetry(testExecutionId);
+                }
+                else if (preliminaryTestResult.GetGroup() == TestNodeResultTypeGroup.Failure &&
+                         _executionSettings.StopAfterFailures > 0 && _failedTestCount + 1 >= _executionSettings.StopAfterFailures)
                 {
                     _stopped = true;
                 }
@@ -168,7 +173,7 @@ namespace TechTalk.SpecRun.Framework.TestOrchestration
         {
             if (WillRetry(testExecutionId, resultType))
             {
-                _queue.AddFirst(new TestExecutionId(testExecutionId.TestId, testExecutionId.ExecutionIndex + 1));
+                QueueRetry(testExecutionId);
                 return;
             }
 
@@ -176,6 +181,14 @@ namespace TechTalk.SpecRun.Framework.TestOrchestration
                 _executionSettings.StopAfterFailures > 0 && ++_failedTestCount >= _executionSettings.StopAfterFailures)
             {
                 _stopped = true;
+            }
+        }
+
+        private void QueueRetry(TestExecutionId testExecutionId)
+        {
+            if (_queuedRetries.Add((testExecutionId.TestId, testExecutionId.ExecutionIndex + 1)))
+            {
+                _queue.AddFirst(new TestExecutionId(testExecutionId.TestId, testExecutionId.ExecutionIndex + 1));
             }
         }
 

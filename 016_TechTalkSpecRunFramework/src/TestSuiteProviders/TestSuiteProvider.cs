@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using Microsoft.FSharp.Core;
+using SpecFlow.Plus.Shared.Extensions.FSharpExtensions;
 using SpecFlow.Plus.Shared.ResultModel;
 using TechTalk.SpecRun.Framework.Configuration;
 using TechTalk.SpecRun.Framework.Filtering;
@@ -24,16 +24,14 @@ namespace TechTalk.SpecRun.Framework.TestSuiteProviders
         private readonly IReferenceFactory _referenceFactory;
         private readonly ITaskExecutorFactory _taskExecutorFactory;
         private readonly IAssemblyMethodFinder _assemblyMethodFinder;
-        private readonly IFilterExpressionParser _filterExpressionParser;
 
         public TestSuiteProvider(ITestHierarchyFactory testHierarchyFactory, IReferenceFactory referenceFactory,
-            ITaskExecutorFactory taskExecutorFactory, IAssemblyMethodFinder assemblyMethodFinder, IFilterExpressionParser filterExpressionParser)
+            ITaskExecutorFactory taskExecutorFactory, IAssemblyMethodFinder assemblyMethodFinder)
         {
             _testHierarchyFactory = testHierarchyFactory;
             _referenceFactory = referenceFactory;
             _taskExecutorFactory = taskExecutorFactory;
             _assemblyMethodFinder = assemblyMethodFinder;
-            _filterExpressionParser = filterExpressionParser;
         }
 
         public TestSuite GetTestSuite(TestProfile testProfile)
@@ -43,15 +41,14 @@ namespace TechTalk.SpecRun.Framework.TestSuiteProviders
             var testAssemblies = testProfile.TestAssemblyPaths
                 .Select(path => LoadTestAssembly(Path.GetFullPath(Path.Combine(testProfile.TestProfileSettings.BaseFolder ?? "", path))))
                 .ToList();
-            testProfile.FilterConfiguration.Resolve(_filterExpressionParser);
 
             var testSuite = new TestSuite(0, testProfile.ProjectName);
             var targets = testProfile.Targets.Count == 0
                 ? new List<TargetConfiguration> { new TargetConfiguration { Name = TestNode.DEFAULT_TARGET } }
                 : testProfile.Targets;
+            // The filters of the profile and its targets were parsed when the profile was prepared.
             foreach (var target in targets)
             {
-                target.FilterConfiguration.Resolve(_filterExpressionParser);
                 var filter = FilterItem.Combine(testProfile.FilterConfiguration.Filter, target.FilterConfiguration.Filter);
                 var targetNode = new TestCollection(0, testSuite, TestNodeType.Target) { Title = target.Name };
                 testSuite.SubNodes.Add(targetNode);
@@ -95,7 +92,7 @@ namespace TechTalk.SpecRun.Framework.TestSuiteProviders
 
                 var typeReference = _referenceFactory.BuildTypeReference(assemblyReference, type);
                 var feature = _testHierarchyFactory.BuildFeatureTestCollection(assemblyNode, featureAttribute.Title, featureAttribute.Description,
-                    featureAttribute.Tags ?? new string[0], featureAttribute.SourceFile, featureAttribute.SourceLine, ToOption(featureAttribute.IgnoreMessage));
+                    featureAttribute.Tags ?? new string[0], featureAttribute.SourceFile, featureAttribute.SourceLine, featureAttribute.IgnoreMessage.AsFSharpOption());
                 // The feature creates the test instance that its scenarios and their set-up and
                 // tear-down methods run on.
                 feature.Initializer = BuildMethodsExecutor<FeatureInitializeAttribute>(type, typeReference, _taskExecutorFactory.BuildStaticMethodExecutor,
@@ -111,7 +108,7 @@ namespace TechTalk.SpecRun.Framework.TestSuiteProviders
                         continue;
 
                     var scenario = _testHierarchyFactory.BuildScenarioTestItem(feature, scenarioAttribute.Title, scenarioAttribute.Description,
-                        scenarioAttribute.Tags ?? new string[0], scenarioAttribute.SourceLine, ToOption(scenarioAttribute.IgnoreMessage));
+                        scenarioAttribute.Tags ?? new string[0], scenarioAttribute.SourceLine, scenarioAttribute.IgnoreMessage.AsFSharpOption());
                     scenario.TestAssembly = assemblyReference;
                     scenario.Executor = _taskExecutorFactory.BuildInstanceMethodExecutor(_referenceFactory.BuildMethodReference(typeReference, method));
                     scenario.Initializer = scenarioInitializer;
@@ -139,9 +136,5 @@ namespace TechTalk.SpecRun.Framework.TestSuiteProviders
             return executors.Length == 0 ? null : _taskExecutorFactory.BuildChainedTaskExecutor(executors);
         }
 
-        private static FSharpOption<string> ToOption(string value)
-        {
-            return value == null ? FSharpOption<string>.None : FSharpOption<string>.Some(value);
-        }
     }
 }

@@ -86,8 +86,8 @@ namespace TechTalk.SpecRun.Framework.Configuration
         public bool IsDryRun => ExecutionSettings.IsDryRun;
 
         /// <summary>
-        /// The execution model settings of the test threads, resolved ones first; a thread whose
-        /// settings are not resolved yet gives none.
+        /// The execution model settings of the resolved test threads (of the configured ones before
+        /// the profile is prepared); a thread whose settings are not resolved yet gives none.
         /// </summary>
         public IEnumerable<ExecutionModelSettings> GetExecutionModelSettings()
         {

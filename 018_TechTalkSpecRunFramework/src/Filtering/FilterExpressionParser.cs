@@ -127,9 +127,14 @@ namespace TechTalk.SpecRun.Framework.Filtering
                 }
                 else
                 {
+                    // Parentheses opened inside a filter (a regex group, a title) belong to it,
+                    // with what stands between them.
                     var start = index;
-                    while (index < expression.Length && !char.IsWhiteSpace(expression[index]) && "()&|".IndexOf(expression[index]) < 0)
+                    var depth = 0;
+                    while (index < expression.Length && !char.IsWhiteSpace(expression[index]) &&
+                           (depth > 0 || "()&|".IndexOf(expression[index]) < 0 || expression[index] == '('))
                     {
+                        depth += expression[index] == '(' ? 1 : expression[index] == ')' ? -1 : 0;
                         index++;
                     }
 

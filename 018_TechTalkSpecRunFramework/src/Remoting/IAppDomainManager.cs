@@ -9,7 +9,7 @@ namespace TechTalk.SpecRun.Framework.Remoting
     public interface IAppDomainManager
     {
         /// <summary>
-        /// Sets up a domain for the test assembly; disposing it unloads the domain.
+        /// Sets up a domain for the test assembly; disposing it ends the domain's resolving of the test assembly's dependencies.
         /// </summary>
         IDisposable CreateDomain(string testAssemblyFullPath, ITestLogger logger);
 

@@ -55,10 +55,7 @@ namespace TechTalk.SpecRun.VisualStudio.TestAdapter.Execution
             _testProfilePreparer.PrepareTestProfile(testProfile);
             if (filter != null)
             {
-                // The filter now holds the parsed expression too; left set, the expression would be
-                // parsed again over the combination when the tests are discovered.
                 testProfile.FilterConfiguration.Filter = FilterItem.Combine(testProfile.FilterConfiguration.Filter, filter);
-                testProfile.FilterConfiguration.FilterExpression = null;
             }
 
             _tracer = new VsTestTracer(_frameworkHandle, _testingContext.TestCaseProvider, source, _combineTestResultFactory.NewFromTestSettings(testProfile.VsTestSettings));

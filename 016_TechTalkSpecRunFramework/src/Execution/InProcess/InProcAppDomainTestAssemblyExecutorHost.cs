@@ -7,7 +7,7 @@ namespace TechTalk.SpecRun.Framework.Execution.InProcess
 {
     /// <summary>
     /// Runs a test thread's tests in this process, in a domain of the thread's own: made at Initialize,
-    /// unloaded at DeInitialize. The execution manager and the logger reach the executor through their
+    /// disposed at DeInitialize (it then stops resolving the test assembly's dependencies). The execution manager and the logger reach the executor through their
     /// remotable hosts.
     /// </summary>
     public class InProcAppDomainTestAssemblyExecutorHost : ITestAssemblyExecutor

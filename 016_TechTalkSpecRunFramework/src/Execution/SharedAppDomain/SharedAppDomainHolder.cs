@@ -14,7 +14,7 @@ namespace TechTalk.SpecRun.Framework.Execution.SharedAppDomain
     }
 
     /// <summary>
-    /// The first thread asking for a test assembly's domain makes it; the domains are unloaded when the holder
+    /// The first thread asking for a test assembly's domain makes it; the domains are disposed when the holder
     /// is disposed with its container at the end of the run.
     /// </summary>
     public class SharedAppDomainHolder : ISharedAppDomainHolder, IDisposable

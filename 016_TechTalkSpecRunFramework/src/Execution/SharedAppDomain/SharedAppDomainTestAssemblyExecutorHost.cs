@@ -6,7 +6,7 @@ namespace TechTalk.SpecRun.Framework.Execution.SharedAppDomain
 {
     /// <summary>
     /// Runs a test thread's tests in this process, in the domain that the holder keeps for the test assembly
-    /// and that the other threads share; the holder unloads it.
+    /// and that the other threads share; the holder disposes it.
     /// </summary>
     public class SharedAppDomainTestAssemblyExecutorHost : ITestAssemblyExecutor
     {

@@ -35,7 +35,6 @@ namespace TechTalk.SpecRun.Framework.Infrastructure.Extensions
             objectContainer.RegisterTypeAs<ReferenceFactory, IReferenceFactory>();
             objectContainer.RegisterTypeAs<TaskExecutorFactory, ITaskExecutorFactory>();
             objectContainer.RegisterTypeAs<AssemblyMethodFinder, IAssemblyMethodFinder>();
-            objectContainer.RegisterTypeAs<FilterExpressionParser, IFilterExpressionParser>();
             objectContainer.RegisterTypeAs<TestSuiteProvider, ITestSuiteProvider>();
             return objectContainer;
         }

@@ -6,7 +6,7 @@ namespace TechTalk.SpecRun.Framework.Execution.OutOfProcess
 {
     /// <summary>
     /// The execution manager of the test assembly executor in an executor program: every call goes
-    /// to the runner's callback. A thread's error stays here, as the callback takes none.
+    /// to the runner's callback. A thread's error is dropped, as the callback takes none.
     /// </summary>
     public class TestAssemblyExecutorCallbackSink : ITestExecutionManager
     {

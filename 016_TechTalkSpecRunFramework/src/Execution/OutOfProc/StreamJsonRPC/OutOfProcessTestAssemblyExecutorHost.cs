@@ -45,7 +45,7 @@ namespace TechTalk.SpecRun.Framework.Execution.OutOfProc.StreamJsonRPC
         {
             var executorPort = new TaskCompletionSource<ushort>();
 
-            // Qualified: Execution.OutOfProc holds an older copy of both receivers.
+            // Qualified: Execution.OutOfProc holds an older copy of the logger receiver.
             _loggerServer = _tcpServerFactory.CreateLoggerServer(new OutOfProcess.OutOfProcessLoggerReceiver(logger), out var loggerPort);
             _loggerServer.StartInBackground(JsonConverters.AttachUsedConverters);
             _callbackServer = _tcpServerFactory.CreateCallbackServer(
