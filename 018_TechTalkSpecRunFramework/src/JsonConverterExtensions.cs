@@ -160,7 +160,7 @@ namespace TechTalk.SpecRun.Framework
                 // Each executor gets its tag inserted as the first property. This requires every
                 // element to serialize to a JSON object with at least one property, since First is
                 // used as the insertion point.
-                if (prop.Name == "AssemblyInitializeExecutors")
+                if (prop.Name == "AssemblyInitializeExecutors" || prop.Name == "AssemblyCleanupExecutors")
                 {
                     var jArray = new JArray();
                     foreach (var val in enumerable)

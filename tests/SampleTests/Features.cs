@@ -9,10 +9,21 @@ namespace SampleTests
         public static int InitializeCount, CleanupCount;
 
         [AssemblyInitialize]
-        public static void AssemblyInitialize() => Console.WriteLine("assembly initialize " + ++InitializeCount);
+        public static void AssemblyInitialize() => Record("assembly initialize " + ++InitializeCount);
 
         [AssemblyCleanup]
-        public static void AssemblyCleanup() => Console.WriteLine("assembly cleanup " + ++CleanupCount);
+        public static void AssemblyCleanup() => Record("assembly cleanup " + ++CleanupCount);
+
+        /// <summary>
+        /// Out of process the counts can't be read, so while SAMPLETESTS_HOOKS_FILE is set each hook also appends its line there.
+        /// </summary>
+        private static void Record(string line)
+        {
+            Console.WriteLine(line);
+            var hooksFile = Environment.GetEnvironmentVariable("SAMPLETESTS_HOOKS_FILE");
+            if (hooksFile != null)
+                System.IO.File.AppendAllText(hooksFile, line + Environment.NewLine);
+        }
     }
 
     [Feature("Calculator", Description = "Simple arithmetics", Tags = new[] { "math" }, SourceFile = "Features/Calculator.feature", SourceLine = 2)]

@@ -22,12 +22,16 @@ namespace SpecRun.Tests
             .Select(test => $"{test.Title}: {string.Join("/", test.Executions.Select(execution => $"{execution.ResultType} {execution.Result?.Error}"))}"));
 
         [Fact]
-        public void An_executor_program_runs_the_tests_as_in_process_and_its_log_lines_reach_the_runners_log()
+        public void An_executor_program_runs_the_tests_and_the_assembly_hooks_once_as_in_process_and_its_log_lines_reach_the_runners_log()
         {
             var (inProcess, _, _) = ExecutionEngineTests.Run("<Report disable=\"true\" /><Execution retryFor=\"None\" />");
+            var hooksFile = Path.GetTempFileName();
+            Environment.SetEnvironmentVariable("SAMPLETESTS_HOOKS_FILE", hooksFile);
             var (outOfProcess, _, outputFolder) = ExecutionEngineTests.Run(ProcessIsolation);
+            Environment.SetEnvironmentVariable("SAMPLETESTS_HOOKS_FILE", null);
 
             Assert.Equal(Results(inProcess), Results(outOfProcess));
+            Assert.Equal(new[] { "assembly initialize 1", "assembly cleanup 1" }, File.ReadAllLines(hooksFile));
             var log = File.ReadAllText(Path.Combine(outputFolder, "run.log"));
             Assert.Contains("[OutOfProcessExecutor] Out of process executor with PID", log);
             Assert.Contains("Resolved Gherkin.dll to", log);
