@@ -57,7 +57,8 @@ namespace TechTalk.SpecRun.ConsoleRunner
 
         public static bool IsEnabled()
         {
-            return Console.LargestWindowWidth > 0;
+            // Off Windows the width is known whenever TERM is set, even without an interactive console.
+            return Console.LargestWindowWidth > 0 && !Console.IsInputRedirected && !Console.IsOutputRedirected;
         }
 
         public void TestRunStarted(TestSuite testSuite, TestProfile testProfile)

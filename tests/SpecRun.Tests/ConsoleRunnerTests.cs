@@ -1,4 +1,6 @@
 using System.IO;
+using TechTalk.SpecRun.ConsoleRunner;
+using TechTalk.SpecRun.ConsoleRunner.Infrastructure;
 using Xunit;
 
 namespace SpecRun.Tests
@@ -47,6 +49,15 @@ namespace SpecRun.Tests
 
             Assert.Contains("Configuration error: Invalid filter expression '@smoke &'", output);
             Assert.NotEqual(0, exitCode);
+        }
+
+        [Fact]
+        public void Without_an_interactive_console_the_simplified_tracer_is_used()
+        {
+            using var container = new ConsoleRunnerContainerBuilder().Build();
+
+            Assert.False(ConsoleProgressTracer.IsEnabled());
+            Assert.IsType<SimplifiedConsoleProgressTracer>(container.Resolve<ConsoleRunnerEngine>().GetTracer());
         }
 
         [Fact]
