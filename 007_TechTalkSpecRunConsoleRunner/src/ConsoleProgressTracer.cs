@@ -121,8 +121,8 @@ namespace TechTalk.SpecRun.ConsoleRunner
             Console.ForegroundColor = ConsoleColor.Yellow;
             Console.Write("CTRL+C pressed - cancelling... ");
             Console.ForegroundColor = DefaultColor;
-            // Only sets a flag; the run stops at the next TestStarted or TestFinished, where
-            // EvaluateCancelling throws, so a test that is already running is allowed to finish.
+            // Only sets a flag and tells the run, so a test that is already running is allowed to
+            // finish; the next test a thread gets is skipped.
             cancelling = true;
             if (OnClientCancel != null)
                 OnClientCancel();

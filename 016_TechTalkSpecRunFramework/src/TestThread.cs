@@ -79,6 +79,11 @@ namespace TechTalk.SpecRun.Framework
                     executionManager.ThreadCancelled(threadId);
                 }
             }
+            catch (Exception) when (executionManager.GetIsCancelled())
+            {
+                // The executor leaves its tests with the cancellation (out of process, as the RPC's error).
+                executionManager.ThreadCancelled(threadId);
+            }
             catch (Exception exception)
             {
                 testThreadError = exception;

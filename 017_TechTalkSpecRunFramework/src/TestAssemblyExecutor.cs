@@ -374,6 +374,9 @@ namespace TechTalk.SpecRun.Framework
         
         internal TestNodeResultType PerformTest(TestNode testNode, TestExecutionReference referenceToTestItem, ITestThreadExecutionContext testThreadExecutionContext)
         {
+            // Once the run is cancelled the test does not run; RegisterResult registers it as Skipped.
+            if (_executionManager.GetIsCancelled())
+                throw new TestRunCancelledException();
             return _testNodeTaskFactory.BuildExecutionTask(testNode, referenceToTestItem.TestItem.Executor, testThreadExecutionContext).Execute();
         }
 

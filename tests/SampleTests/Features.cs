@@ -43,9 +43,17 @@ namespace SampleTests
         [ScenarioCleanup]
         public void ScenarioTearDown() => Console.WriteLine("scenario cleanup");
 
+        /// <summary>
+        /// While SAMPLETESTS_RUNNING_FILE is set, it first creates that file and waits (10 s at most) until it is deleted.
+        /// </summary>
         [Scenario("Add two numbers", Tags = new[] { "smoke" }, SourceLine = 6)]
         public void AddTwoNumbers()
         {
+            var runningFile = Environment.GetEnvironmentVariable("SAMPLETESTS_RUNNING_FILE");
+            if (runningFile != null)
+                System.IO.File.WriteAllText(runningFile, "");
+            for (var i = 0; runningFile != null && System.IO.File.Exists(runningFile) && i < 100; i++)
+                System.Threading.Thread.Sleep(100);
             _result = 1 + 2;
             if (_result != 3)
                 throw new InvalidOperationException("1 + 2 should be 3");

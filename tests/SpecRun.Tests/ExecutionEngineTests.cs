@@ -11,6 +11,7 @@ using TechTalk.SpecRun.ConsoleRunner.ProgramParameters;
 using TechTalk.SpecRun.Framework;
 using TechTalk.SpecRun.Framework.Configuration;
 using TechTalk.SpecRun.Framework.Execution;
+using TechTalk.SpecRun.Framework.Logging;
 using TechTalk.SpecRun.Framework.Results;
 using TechTalk.SpecRun.Framework.Services;
 using Xunit;
@@ -47,7 +48,33 @@ namespace SpecRun.Tests
             public void Restore(IDeploymentContext deploymentContext) => Seen.Add("restore:" + File.Exists(deploymentContext.GetFullPath("%OutputFolder%/deployed.txt")));
         }
 
-        internal static (TestRunResult Result, string Output, string OutputFolder) Run(string profileXml, ToolIntegration toolIntegration = ToolIntegration.VS2017)
+        /// <summary>
+        /// Cancels the run, as Ctrl+C does, while the first test runs (it has created its running
+        /// file), then lets that test go on by deleting the file.
+        /// </summary>
+        private class CancelAtFirstTest : SimplifiedConsoleProgressTracer, ITestRunTracer
+        {
+            private readonly string _runningFile;
+            private Action _onClientCancel;
+
+            public CancelAtFirstTest(string runningFile) => _runningFile = runningFile;
+
+            event Action ITestRunTracer.OnClientCancel { add => _onClientCancel += value; remove => _onClientCancel -= value; }
+
+            void ITestRunTracer.TestStarted(TestItemExecutionResult testItemExecutionResult)
+            {
+                TestStarted(testItemExecutionResult);
+                if (testItemExecutionResult.ExecutionOrder > 1)
+                    return;
+                for (var i = 0; !File.Exists(_runningFile) && i < 100; i++)
+                    System.Threading.Thread.Sleep(100);
+                _onClientCancel?.Invoke();
+                File.Delete(_runningFile);
+            }
+        }
+
+        internal static (TestRunResult Result, string Output, string OutputFolder) Run(string profileXml, ToolIntegration toolIntegration = ToolIntegration.VS2017,
+            ITestRunTracer tracer = null)
         {
             var outputFolder = Directory.CreateTempSubdirectory("specrun-run-").FullName;
             var profilePath = Path.Combine(outputFolder, "Run.srprofile");
@@ -67,7 +94,7 @@ namespace SpecRun.Tests
                 runner.ToolIntegration = toolIntegration;
                 var profile = runner.GetTestProfile();
                 container.Resolve<ITestProfilePreparer>().PrepareTestProfile(profile);
-                var executionConfiguration = runner.GetExecutionConfiguration(profile, runner.GetTracer());
+                var executionConfiguration = runner.GetExecutionConfiguration(profile, tracer ?? runner.GetTracer());
                 var engine = container.Resolve<RunPastTheGate>();
                 using (executionConfiguration.Logger)
                 {
@@ -124,6 +151,27 @@ namespace SpecRun.Tests
             Assert.Equal(expected, Executions(result));
             Assert.Empty(result.Reports);
             Assert.Empty(Directory.GetFiles(outputFolder, "*.html"));
+        }
+
+        [Theory]
+        [InlineData("")]
+        [InlineData("<Environment testThreadIsolation=\"Process\" framework=\"Netcoreapp3.1\" />")]
+        public void A_cancelled_run_lets_the_running_test_finish_skips_the_next_one_and_is_no_success(string environment)
+        {
+            var runningFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            Environment.SetEnvironmentVariable("SAMPLETESTS_RUNNING_FILE", runningFile);
+            try
+            {
+                var (result, _, _) = Run("<Report disable=\"true\" /><Execution retryFor=\"None\" />" + environment + "<Filter>@smoke</Filter>",
+                    tracer: new CancelAtFirstTest(runningFile));
+
+                Assert.Equal("Add two numbers: Succeeded, Write a line: Skipped", string.Join(", ", result.Tests.Select(test => $"{test.Title}: {test.Executions.Single().ResultType}")));
+                Assert.Equal(TestNodeResultType.Skipped, result.Summary.ConcludedResult);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("SAMPLETESTS_RUNNING_FILE", null);
+            }
         }
 
         [Fact]

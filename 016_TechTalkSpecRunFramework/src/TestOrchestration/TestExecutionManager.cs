@@ -12,7 +12,8 @@ namespace TechTalk.SpecRun.Framework.TestOrchestration
     /// <summary>
     /// Hands the tests of a suite to the test threads and records what they report. Tests go out
     /// in suite order (Sequential, Adaptive) or shuffled (Random); a test that is retried comes
-    /// before the rest; after StopAfterFailures failed tests (0: never) or a cancellation no test goes out.
+    /// before the rest; after StopAfterFailures failed tests (0: never) no test goes out, and after a
+    /// cancellation only one more to each thread, which its executor registers as Skipped.
     /// A thread with a test affinity gets only the tests that match it. Ignored tests are not
     /// run: they get their result when the run starts.
     /// </summary>
@@ -28,6 +29,7 @@ namespace TechTalk.SpecRun.Framework.TestOrchestration
         private readonly Dictionary<int, TestThreadResult> _threadResults = new Dictionary<int, TestThreadResult>();
         private readonly Dictionary<int, FilterConfiguration> _testAffinities;
         private readonly HashSet<(int TestId, int ExecutionIndex)> _queuedRetries = new HashSet<(int, int)>();
+        private readonly HashSet<int> _threadsStartedSinceCancel = new HashSet<int>();
         private int _scheduleOrder;
         private int _executionOrder;
         private int _failedTestCount;
@@ -82,7 +84,7 @@ namespace TechTalk.SpecRun.Framework.TestOrchestration
         {
             lock (_synchRoot)
             {
-                if (_cancelled || _stopped)
+                if (_stopped || _cancelled && _threadsStartedSinceCancel.Contains(threadId))
                 {
                     return null;
                 }
@@ -116,6 +118,11 @@ namespace TechTalk.SpecRun.Framework.TestOrchestration
                 {
                     testItemResult = new TestItemResult { TestNode = _testSuite.GetTestItem(testExecutionId.TestId) };
                     _testResults.Add(testExecutionId.TestId, testItemResult);
+                }
+
+                if (_cancelled)
+                {
+                    _threadsStartedSinceCancel.Add(threadId);
                 }
 
                 execution = new TestItemExecutionResult
