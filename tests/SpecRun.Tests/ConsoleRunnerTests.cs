@@ -1,4 +1,10 @@
 using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using SpecFlow.Plus.Shared;
+using SpecFlow.Plus.Shared.Services.Implementations;
+using SpecFlow.Plus.Shared.Services.Logging;
 using TechTalk.SpecRun.ConsoleRunner;
 using TechTalk.SpecRun.ConsoleRunner.Infrastructure;
 using Xunit;
@@ -7,6 +13,37 @@ namespace SpecRun.Tests
 {
     public class ConsoleRunnerTests
     {
+        private class CountingLogger : TestLogger
+        {
+            public int Count;
+            public CountingLogger() : base(new RealTimeService()) { }
+            public override void Log(LogEntry logEntry, string threadName) => Interlocked.Increment(ref Count);
+            public override void LogInternal(string message) { }
+        }
+
+        [Fact]
+        public void The_log_keeps_every_line_of_the_test_threads_while_loggers_come_and_go()
+        {
+            var logger = CommonContainerBuilder.Create().Resolve<ILogger>();
+
+            var threads = Task.WhenAll(Enumerable.Range(0, 4).Select(_ => Task.Run(() =>
+            {
+                for (var i = 0; i < 10000; i++)
+                    logger.Info("line");
+            })));
+            while (!threads.IsCompleted)
+            {
+                var passing = new CountingLogger();
+                logger.AttachTestLogger(passing);
+                logger.DetachTestLogger(passing);
+            }
+            threads.GetAwaiter().GetResult();
+
+            var counting = new CountingLogger();
+            logger.AttachTestLogger(counting);
+            Assert.Equal(40000, counting.Count);
+        }
+
         private const string SignUp = "Please sign-up for your free SpecFlow account or sign-in with your already existing account here:";
 
         private static string TargetFolder()

@@ -1,7 +1,10 @@
+using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using BoDi;
 using SpecFlow.Plus.Shared;
+using SpecFlow.Plus.Shared.Services;
 using SpecFlow.Plus.Shared.Services.Activation;
 using SpecFlow.Plus.Shared.Services.Logging;
 using Xunit;
@@ -45,6 +48,21 @@ namespace SpecRun.Tests
             Assert.EndsWith("/WithoutLegacyLicense", result.ActivationUri.AbsoluteUri);
             Assert.Contains(logger.Lines, l => l.StartsWith("Please sign-up for your free SpecFlow account"));
             Assert.Contains(result.ActivationUri.AbsoluteUri, logger.Lines);
+        }
+
+        [Fact]
+        public void Licence_dates_print_as_Gregorian_ISO_dates_in_any_culture()
+        {
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("th-TH");
+            try
+            {
+                Assert.Equal("2026-12-14", CommonContainerBuilder.Create().Resolve<IOutputFormatter<DateTime>>().ToString(new DateTime(2026, 12, 14)));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Theory]

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace SpecFlow.Plus.Shared.Services;
 
@@ -9,6 +10,6 @@ public class DateTimeOutputFormatter : IOutputFormatter<DateTime>
     /// </summary>
     public string ToString(DateTime value)
     {
-        return value.ToString("yyyy-MM-dd"); //ISO 8601
+        return value.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture); //ISO 8601, in the Gregorian calendar whatever the culture
     }
 }

@@ -371,10 +371,11 @@ namespace SpecFlow.Plus.Shared.Services.Implementations
         public FSharpOption<string> GetFirstAvailableFileName(string fileNamePattern, int startNumber, int count)
         {
             // Stops at the first numbered name that does not exist. FirstOrDefault yields null
-            // when all are taken, which FSharpOption reads as None.
+            // when all are taken, which AsFSharpOption turns into None.
             return _fileNameService
                 .GetNumberedFileNames(fileNamePattern, startNumber, count)
-                .FirstOrDefault(filePath => !FileExists(filePath));
+                .FirstOrDefault(filePath => !FileExists(filePath))
+                .AsFSharpOption();
         }
 
         /// <summary>
@@ -419,6 +420,11 @@ namespace SpecFlow.Plus.Shared.Services.Implementations
         public FSharpOption<Stream> CreateWriteStreamForFile(FSharpOption<string> filePathOption)
         {
             var resolvedPath = ResolveEnvironmentVariables(filePathOption);
+            if (resolvedPath.IsNone())
+            {
+                return FSharpOption<Stream>.None;
+            }
+
             var folderPath = GetParentFolder(resolvedPath);
             if (folderPath.IsSome() && !FolderExists(folderPath))
             {

@@ -15,6 +15,8 @@ namespace SpecFlow.Plus.Shared.Services.Logging
         private readonly ICurrentThreadService _currentThreadService;
         private readonly List<LogEntry> _logEntries = new List<LogEntry>();
         private readonly List<ITestLogger> _testLoggers = new List<ITestLogger>();
+        // Guards both lists, as test threads log and attach or detach loggers at the same time.
+        private readonly object _synchRoot = new object();
 
         public Logger(ILoggingConfig loggingConfig, ITimeService timeService, ICurrentThreadService currentThreadService)
         {
@@ -32,8 +34,13 @@ namespace SpecFlow.Plus.Shared.Services.Logging
         public void Log(LogType logType, string message)
         {
             var logEntry = new LogEntry(_timeService.GetNow(), message, logType);
-            _logEntries.Add(logEntry);
-            foreach (var testLogger in _testLoggers)
+            ITestLogger[] testLoggers;
+            lock (_synchRoot)
+            {
+                _logEntries.Add(logEntry);
+                testLoggers = _testLoggers.ToArray();
+            }
+            foreach (var testLogger in testLoggers)
             {
                 SendEntryToTestLogger(testLogger, logEntry);
             }
@@ -59,28 +66,37 @@ namespace SpecFlow.Plus.Shared.Services.Logging
         /// </summary>
         public bool AttachTestLogger(ITestLogger testLogger)
         {
-            if (_testLoggers.Contains(testLogger))
+            lock (_synchRoot)
             {
-                return false;
-            }
-            else
-            {
-                _testLoggers.Add(testLogger);
-                // The logger is added before replay, so an entry logged during replay reaches it
-                // through Log and is not repeated by the snapshot.
-                FlushAllExistingEntriesToTestLogger(testLogger);
-                return true;
+                if (_testLoggers.Contains(testLogger))
+                {
+                    return false;
+                }
+                else
+                {
+                    _testLoggers.Add(testLogger);
+                    // The logger is added before replay, so an entry logged during replay reaches it
+                    // through Log and is not repeated by the snapshot.
+                    FlushAllExistingEntriesToTestLogger(testLogger);
+                    return true;
+                }
             }
         }
 
         public bool DetachTestLogger(ITestLogger testLogger)
         {
-            return _testLoggers.Remove(testLogger);
+            lock (_synchRoot)
+            {
+                return _testLoggers.Remove(testLogger);
+            }
         }
 
         public void Flush()
         {
-            _testLoggers.ForEach(i => i.Flush());
+            lock (_synchRoot)
+            {
+                _testLoggers.ForEach(i => i.Flush());
+            }
         }
 
         #endregion
@@ -99,7 +115,10 @@ namespace SpecFlow.Plus.Shared.Services.Logging
         /// </summary>
         private IEnumerable<LogEntry> CopyList(List<LogEntry> logEntries)
         {
-            return logEntries.ToArray();
+            lock (_synchRoot)
+            {
+                return logEntries.ToArray();
+            }
         }
 
         public void SendEntryToTestLogger(ITestLogger testLogger, LogEntry logEntry)
