@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.IO.Pipes;
 using StreamJsonRpc;
 
@@ -61,8 +62,17 @@ namespace TechTalk.SpecFlow.Plus.RPC
              {
                  _logAction($"waiting for Connection of {_namedPipeName} ended");
 
-                 // Throws here if the stream was disposed before a client connected.
-                 _stream.EndWaitForConnection(ar);
+                 try
+                 {
+                     _stream.EndWaitForConnection(ar);
+                 }
+                 catch (Exception e) when (e is ObjectDisposedException || e is IOException)
+                 {
+                     // The server was disposed before a client connected; on this thread-pool
+                     // thread the exception would end the process.
+                     _logAction($"no client connected to {_namedPipeName}: {e.Message}");
+                     return;
+                 }
 
                  _jsonRpc = JsonRpc.Attach(_stream, _implementation);
 

@@ -45,8 +45,8 @@ namespace TechTalk.SpecRun.Framework
             var jArray = new JArray();
 
             // The first element decides the whole array. An array whose first element is not an
-            // ITaskExecutor yields null.
-            if (values.First().GetType().GetInterfaces().Contains(typeof(ITaskExecutor)))
+            // ITaskExecutor yields null; an empty one is written as an empty array.
+            if (values.Length == 0 || values.First().GetType().GetInterfaces().Contains(typeof(ITaskExecutor)))
             {
                 foreach (var val in values)
                     jArray.Add(CreateJObjectFromValue(val.GetType(), val));
