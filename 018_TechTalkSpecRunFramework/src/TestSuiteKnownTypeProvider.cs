@@ -15,11 +15,11 @@ namespace TechTalk.SpecRun.Framework
     public static class TestSuiteKnownTypeProvider
     {
         private static List<Type> knownTypes;
+        private static readonly object synchRoot = new object();
 
         /// <summary>
-        /// Lazy initialization without a lock. Two threads may both build the list, but the whole
-        /// list is assigned in a single reference write, after a memory barrier, so a reader sees
-        /// either null or a complete list.
+        /// Lazy initialization; the caller holds the lock, so the list is built once and a type
+        /// registered meanwhile is not lost.
         /// </summary>
         private static void EnsureInitialized()
         {
@@ -58,18 +58,23 @@ namespace TechTalk.SpecRun.Framework
 
         public static IEnumerable<Type> GetKnownTypes(System.Reflection.ICustomAttributeProvider provider)
         {
-            EnsureInitialized();
-            return knownTypes;
+            lock (synchRoot)
+            {
+                EnsureInitialized();
+                return knownTypes.ToArray();
+            }
         }
 
         /// <summary>
-        /// Adds to the shared list without any lock, and the list is the same instance that
-        /// GetKnownTypes returns.
+        /// Adds to the shared list under the lock; GetKnownTypes hands out copies of it.
         /// </summary>
         public static void RegisterKnownType(Type type)
         {
-            EnsureInitialized();
-            knownTypes.Add(type);
+            lock (synchRoot)
+            {
+                EnsureInitialized();
+                knownTypes.Add(type);
+            }
         }
     }
 }

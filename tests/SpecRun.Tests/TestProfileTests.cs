@@ -30,6 +30,8 @@ namespace SpecRun.Tests
             Assert.Equal("@smoke & !@slow", profile.FilterConfiguration.FilterExpression);
             Assert.Equal(TestRetryResult.Unified, profile.VsTestSettings.TestRetryResults);
             Assert.Equal(0.8m, profile.VsTestSettings.PassRateRelative);
+            Assert.Equal(0.025m, new TestProfileLoader().LoadTestProfileFromXml(
+                "<TestProfile xmlns=\"http://www.specflow.org/schemas/plus/TestProfile/1.5\"><VSTest passRateRelative=\"2,5%\" /></TestProfile>").VsTestSettings.PassRateRelative);
         }
 
         [Fact]

@@ -48,8 +48,13 @@ namespace TechTalk.SpecRun.Framework.Configuration
                 return;
             }
 
-            // Reached when only a relative string is given, or only an absolute string. In the
-            // absolute case PassRateRelativeString is null, which the regex match does not accept.
+            // Reached when only a relative string is given, or only an absolute string that is no
+            // whole number.
+            if (settings.PassRateRelativeString == null)
+            {
+                throw new FormatException("The absolute pass rate must be a whole number.");
+            }
+
             if (!Percentage.FromString(settings.PassRateRelativeString, out var result))
             {
                 throw new FormatException("The relative pass rate must be either a real number or a percentage (indicated by ending with the '%' sign).");
@@ -90,9 +95,9 @@ namespace TechTalk.SpecRun.Framework.Configuration
                 return false;
             }
 
-            // Parsed with the "en" culture. A comma decimal such as "2,5" may be read as a group
-            // separator, giving 25 rather than 2.5.
-            if (!decimal.TryParse(match.Groups["percentage"].Value, NumberStyles.Any,
+            // Parsed with the "en" culture, a comma decimal such as "2,5" taken as "2.5" first, so
+            // it is not read as a group separator.
+            if (!decimal.TryParse(match.Groups["percentage"].Value.Replace(',', '.'), NumberStyles.Any,
                 CultureInfo.GetCultureInfo("en"), out var value))
             {
                 return false;

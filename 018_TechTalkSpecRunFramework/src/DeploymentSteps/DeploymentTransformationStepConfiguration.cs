@@ -24,15 +24,15 @@ namespace TechTalk.SpecRun.Framework.DeploymentSteps
     public abstract class DeploymentTransformationStepConfiguration
     {
         /// <summary>
-        /// Display name is the type name with a trailing "Step" removed, ignoring case. For example
-        /// "FooStep" gives "Foo", while names ending in "Configuration" stay unchanged.
+        /// Display name is the type name with a trailing "StepConfiguration" removed, ignoring case.
+        /// For example "CopyFileStepConfiguration" gives "CopyFile".
         /// </summary>
         public override string ToString()
         {
             string name = GetType().Name;
-            if (name.EndsWith("Step", StringComparison.InvariantCultureIgnoreCase))
+            if (name.EndsWith("StepConfiguration", StringComparison.InvariantCultureIgnoreCase))
             {
-                name = name.Substring(0, name.Length - "Step".Length);
+                name = name.Substring(0, name.Length - "StepConfiguration".Length);
             }
             return name;
         }

@@ -72,9 +72,11 @@ namespace TechTalk.SpecRun.Framework.Remoting
 			if (ReferenceEquals(null, other)) return false;
 			if (ReferenceEquals(this, other)) return true;
 
-			// Only Name is compared, so overloads and same-named methods on different types are
-			// equal and share a hash code.
-			return Equals(other.Name, Name);
+			// The declaring type and the parameter types are compared by full name, so overloads and
+			// same-named methods on different types differ; they may still share a hash code.
+			return Equals(other.Name, Name) && Equals(other.Type?.FullName, Type?.FullName) &&
+			       (other.Signature ?? Enumerable.Empty<ITypeReference>()).Select(s => s.FullName)
+			       .SequenceEqual((Signature ?? Enumerable.Empty<ITypeReference>()).Select(s => s.FullName));
 		}
 
 		public override bool Equals(object obj)

@@ -65,8 +65,7 @@ namespace TechTalk.SpecRun.Framework.TaskExecutors
         }
 
         /// <summary>
-        /// Equals compares the inner executors element by element, but this hash is based on the
-        /// array's reference. Two executors that are equal can therefore hash differently.
+        /// Equals compares the inner executors element by element, and so does this hash.
         /// </summary>
         public override int GetHashCode()
         {
@@ -75,7 +74,7 @@ namespace TechTalk.SpecRun.Framework.TaskExecutors
                 return 0;
             }
 
-            return InnerExecutors.GetHashCode();
+            return InnerExecutors.Aggregate(17, (hash, innerExecutor) => hash * 31 + (innerExecutor?.GetHashCode() ?? 0));
         }
     }
 }
