@@ -9,7 +9,8 @@ namespace TechTalk.SpecRun.VisualStudio.TestAdapter
 {
     /// <summary>
     /// vstest's entry for execution: runs whole sources (with the run's test case filter) or the
-    /// given test cases, one source after the other; Cancel stops the source that is running.
+    /// given test cases, one source after the other; Cancel stops the source that is running and
+    /// starts no later one.
     /// </summary>
     [ExtensionUri(ExecutorUri)]
     public class SpecRunTestExecutor : ITestExecutor

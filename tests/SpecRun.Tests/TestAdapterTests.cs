@@ -48,6 +48,7 @@ namespace SpecRun.Tests
             public readonly List<TestCase> TestCases = new List<TestCase>();
             public readonly List<TestCase> Started = new List<TestCase>();
             public readonly List<TestResult> Results = new List<TestResult>();
+            public Action OnResult;
             public string SettingsXml { get; set; }
             public IRunSettings RunSettings => this;
             public ISettingsProvider GetSettings(string settingsName) => null;
@@ -63,7 +64,12 @@ namespace SpecRun.Tests
             public bool EnableShutdownAfterTestRun { get; set; }
             public void SendTestCase(TestCase discoveredTest) => TestCases.Add(discoveredTest);
             public void RecordStart(TestCase testCase) => Started.Add(testCase);
-            public void RecordResult(TestResult testResult) => Results.Add(testResult);
+            public void RecordResult(TestResult testResult)
+            {
+                Results.Add(testResult);
+                OnResult?.Invoke();
+            }
+
             public void RecordEnd(TestCase testCase, TestOutcome outcome) { }
             public void RecordAttachments(IList<AttachmentSet> attachmentSets) { }
             public void SendMessage(TestMessageLevel testMessageLevel, string message) { }
@@ -72,6 +78,14 @@ namespace SpecRun.Tests
 
         private static readonly string Source = Path.Combine(AppContext.BaseDirectory, "SampleTests", "SampleTests.dll");
 
+        private static string NoReportRunSettings()
+        {
+            var profilePath = Path.Combine(Directory.CreateTempSubdirectory("specrun-adapter-").FullName, "NoReport.srprofile");
+            File.WriteAllText(profilePath, "<TestProfile xmlns=\"http://www.specflow.org/schemas/plus/TestProfile/1.5\">" +
+                                           "<Report disable=\"true\" /><Execution retryFor=\"None\" /></TestProfile>");
+            return $"<RunSettings><SpecRun><Profile>{profilePath}</Profile></SpecRun></RunSettings>";
+        }
+
         [Theory]
         [InlineData(null, null, "Not ready yet: Skipped, Add two numbers: Passed, Divide by zero: Failed, Write a line: Passed, Pending step: Skipped, " +
                                 "Ignored at run time: Skipped, Read a row: Failed, Write a row: Failed, Parse a feature: Passed")]
@@ -79,10 +93,7 @@ namespace SpecRun.Tests
         [InlineData(null, "Divide by zero,Write a line", "Divide by zero: Failed, Write a line: Passed")]
         public void Discovered_test_cases_run_all_filtered_or_selected_and_vstest_gets_each_result(string filter, string selected, string expected)
         {
-            var profilePath = Path.Combine(Directory.CreateTempSubdirectory("specrun-adapter-").FullName, "NoReport.srprofile");
-            File.WriteAllText(profilePath, "<TestProfile xmlns=\"http://www.specflow.org/schemas/plus/TestProfile/1.5\">" +
-                                           "<Report disable=\"true\" /><Execution retryFor=\"None\" /></TestProfile>");
-            var host = new VsTestHost { SettingsXml = $"<RunSettings><SpecRun><Profile>{profilePath}</Profile></SpecRun></RunSettings>", Filter = filter };
+            var host = new VsTestHost { SettingsXml = NoReportRunSettings(), Filter = filter };
             new SpecRunTestDiscoverer().DiscoverTests(new[] { Source }, host, host, host);
             Assert.Equal(9, host.TestCases.Count);
 
@@ -108,6 +119,27 @@ namespace SpecRun.Tests
             Assert.All(host.Results.Where(result => result.DisplayName == "Divide by zero"), result => Assert.Equal("Attempted to divide by zero.", result.ErrorMessage));
             Assert.Contains("Hello from a scenario", host.Results.Single(result => result.DisplayName == "Write a line").Messages.Single().Text);
             Assert.All(host.Results.Where(result => result.Outcome != TestOutcome.Skipped), result => Assert.True(result.Duration > TimeSpan.Zero));
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void A_cancel_during_the_first_source_runs_no_later_source(bool selected)
+        {
+            var otherSource = Path.Combine(AppContext.BaseDirectory, "SampleTests", ".", "SampleTests.dll");
+            var host = new VsTestHost { SettingsXml = NoReportRunSettings() };
+            new SpecRunTestDiscoverer().DiscoverTests(new[] { Source, otherSource }, host, host, host);
+            using var container = new TestAdapterContainerBuilder().BuildForExecution(host, host);
+            container.RegisterTypeAs<RunPastTheGate, IExecutionEngine>();
+            container.RegisterInstanceAs(new MultiAssemblyTestExecutorConfiguration { AssembliesToTest = new[] { Source, otherSource } });
+            container.RegisterInstanceAs(new MultiTestCaseTestExecutorConfiguration { TestCasesToTest = host.TestCases });
+            IMultiSourceTestExecutor executor = selected ? container.Resolve<MultiTestCaseTestExecutor>() : container.Resolve<MultiAssemblyTestExecutor>();
+            host.OnResult = executor.Cancel;
+
+            executor.Run();
+
+            Assert.NotEmpty(host.Results);
+            Assert.All(host.Results, result => Assert.Equal(Source, result.TestCase.Source));
         }
     }
 

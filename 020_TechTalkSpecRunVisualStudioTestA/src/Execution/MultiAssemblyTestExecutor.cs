@@ -9,6 +9,7 @@ namespace TechTalk.SpecRun.VisualStudio.TestAdapter.Execution
         readonly ISingleSourceTestExecutor _singleSourceTestExecutor;
         readonly ILogger _logger;
         readonly MultiAssemblyTestExecutorConfiguration _configuration;
+        volatile bool _cancelled;
 
         public MultiAssemblyTestExecutor(ILogger logger, MultiAssemblyTestExecutorConfiguration configuration,
             TestingContext testingContext, ISingleSourceTestExecutor singleSourceTestExecutor)
@@ -27,6 +28,8 @@ namespace TechTalk.SpecRun.VisualStudio.TestAdapter.Execution
             // before the next source starts.
             foreach (string source in _configuration.AssembliesToTest)
             {
+                if (_cancelled)
+                    break;
                 // With no filter provider the null-conditional yields a null filter, which is
                 // passed on unchanged for every source.
                 FilterItem filter = _testingContext.TfsTestFilterProvider?.GetFilter(source, _testingContext);
@@ -35,11 +38,12 @@ namespace TechTalk.SpecRun.VisualStudio.TestAdapter.Execution
         }
 
         /// <summary>
-        /// Cancel only forwards to the single-source executor, so it stops the source in progress
-        /// and cannot skip later ones.
+        /// Cancel stops the source in progress through the single-source executor, and no later
+        /// source starts.
         /// </summary>
         public void Cancel()
         {
+            _cancelled = true;
             _singleSourceTestExecutor.Cancel();
         }
     }

@@ -12,6 +12,7 @@ namespace TechTalk.SpecRun.VisualStudio.TestAdapter.Execution
         readonly ILogger _logger;
         readonly MultiTestCaseTestExecutorConfiguration _configuration;
         readonly ISingleSourceTestExecutor _singleSourceTestExecutor;
+        volatile bool _cancelled;
 
         public MultiTestCaseTestExecutor(ILogger logger, MultiTestCaseTestExecutorConfiguration configuration,
             ISingleSourceTestExecutor singleSourceTestExecutor)
@@ -30,6 +31,8 @@ namespace TechTalk.SpecRun.VisualStudio.TestAdapter.Execution
             // two assemblies give two Run calls.
             foreach (var group in _configuration.TestCasesToTest.GroupBy(t => t.Source))
             {
+                if (_cancelled)
+                    break;
                 var source = group.Key;
                 // The group's test paths become one OR filter, so only the selected cases in that
                 // source run.
@@ -39,10 +42,12 @@ namespace TechTalk.SpecRun.VisualStudio.TestAdapter.Execution
         }
 
         /// <summary>
-        /// Forwards cancellation to the single executor shared by every source group.
+        /// Forwards cancellation to the single executor shared by every source group; no later
+        /// group starts.
         /// </summary>
         public void Cancel()
         {
+            _cancelled = true;
             _singleSourceTestExecutor.Cancel();
         }
 
