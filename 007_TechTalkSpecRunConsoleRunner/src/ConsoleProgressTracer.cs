@@ -404,7 +404,7 @@ namespace TechTalk.SpecRun.ConsoleRunner
             // Only the first execution of a test item counts as completed, so retries do not push
             // the count past testCount.
             if (testItemExecutionResult.TestItemExecutionIndex == 0)
-                completedTestCount++;
+                Interlocked.Increment(ref completedTestCount);
 
             if (testItemExecutionResult.ThreadId < 0)
                 return;

@@ -97,11 +97,8 @@ namespace TechTalk.SpecRun.Framework
 
         private static void CloseProcess()
         {
-            if (watchDogTimer != null)
-            {
-                watchDogTimer.Dispose();
-                watchDogTimer = null;
-            }
+            // Taken and cleared in one step, as the timer and the Ctrl+C handler may both get here.
+            Interlocked.Exchange(ref watchDogTimer, null)?.Dispose();
             // Called from both the timer and the Ctrl+C handler; setting the event more than once
             // is harmless.
             closingEvent.Set();
