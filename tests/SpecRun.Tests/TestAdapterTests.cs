@@ -162,7 +162,7 @@ namespace SpecRun.Tests
     <Compile Include=""{root}/tests/SampleTests/Features.cs"" />
     <PackageReference Include=""Microsoft.NET.Test.Sdk"" Version=""18.0.1"" />
     <PackageReference Include=""Gherkin"" Version=""19.0.3"" />
-    <ProjectReference Include=""{root}/002_SpecRun/TechTalk.SpecRun.csproj"" />
+    <ProjectReference Include=""{root}/TechTalk.SpecRun/TechTalk.SpecRun.csproj"" />
     <ProjectReference Include=""{root}/020_TechTalkSpecRunVisualStudioTestA/TechTalk.SpecRun.VisualStudio.TestAdapter.csproj"" />
   </ItemGroup>
 </Project>");
