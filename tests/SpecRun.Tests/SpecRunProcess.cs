@@ -30,7 +30,7 @@ namespace SpecRun.Tests
         /// </summary>
         public static string Configuration => new DirectoryInfo(AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar)).Parent.Name;
 
-        public static string SpecRunDll => Path.Combine(RepositoryRoot, "007_TechTalkSpecRunConsoleRunner", "bin", Configuration, "net10.0", "SpecRun.dll");
+        public static string SpecRunDll => Path.Combine(RepositoryRoot, "TechTalk.SpecRun.ConsoleRunner", "bin", Configuration, "net10.0", "SpecRun.dll");
 
         public static (int ExitCode, string Output, string Error) Run(string workingDirectory, params string[] args)
         {
