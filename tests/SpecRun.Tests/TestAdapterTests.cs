@@ -163,7 +163,7 @@ namespace SpecRun.Tests
     <PackageReference Include=""Microsoft.NET.Test.Sdk"" Version=""18.0.1"" />
     <PackageReference Include=""Gherkin"" Version=""19.0.3"" />
     <ProjectReference Include=""{root}/TechTalk.SpecRun/TechTalk.SpecRun.csproj"" />
-    <ProjectReference Include=""{root}/020_TechTalkSpecRunVisualStudioTestA/TechTalk.SpecRun.VisualStudio.TestAdapter.csproj"" />
+    <ProjectReference Include=""{root}/TechTalk.SpecRun.VisualStudio.TestAdapter/TechTalk.SpecRun.VisualStudio.TestAdapter.csproj"" />
   </ItemGroup>
 </Project>");
                 var (exitCode, output, _) = SpecRunProcess.DotNet(Folder, null, "build", "-c", SpecRunProcess.Configuration, "-p:BuildProjectReferences=false", "--disable-build-servers");
