@@ -46,8 +46,7 @@ namespace TechTalk.SpecFlow.Plus.RPC
 
         private NamedPipeServerStream CreateStream()
         {
-            // -1 allows the system maximum number of server instances under this pipe name.
-            return new NamedPipeServerStream(_namedPipeName, PipeDirection.InOut, -1, PipeTransmissionMode.Byte, PipeOptions.Asynchronous);
+            return new NamedPipeServerStream(_namedPipeName, PipeDirection.InOut, NamedPipeServerStream.MaxAllowedServerInstances, PipeTransmissionMode.Byte, PipeOptions.Asynchronous);
         }
 
         /// <summary>
