@@ -50,7 +50,7 @@ public abstract class TestLogger : ITestLogger, IDisposable
     public void Dispose()
     {
         this.Dispose(true);
-        GC.SuppressFinalize((object) this);
+        GC.SuppressFinalize(this);
     }
 
     /// <summary>
