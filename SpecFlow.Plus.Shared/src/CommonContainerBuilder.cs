@@ -165,8 +165,7 @@ public static class CommonContainerBuilder
         self.RegisterTypeAs<SpecFlowUserIdStore, ISpecFlowUserIdStore>();
         // Registered under its concrete type, so consumers must resolve AppInsightsConfiguration
         // itself rather than an interface.
-        var appInsightsConfiguration = new AppInsightsConfiguration();
-        self.RegisterInstanceAs(appInsightsConfiguration);
+        self.RegisterInstanceAs(new AppInsightsConfiguration());
         return self;
     }
 

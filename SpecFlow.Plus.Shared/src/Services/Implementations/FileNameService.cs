@@ -66,8 +66,7 @@ public class FileNameService : IFileNameService
             return FSharpOption<string>.None;
         // When the extension is None, the default passed to ChangeExtension is assumed to be null,
         // which strips the extension.
-        var extensionValue = extension.DefaultIfNone();
-        return Path.ChangeExtension(fileName.Value, extensionValue);
+        return Path.ChangeExtension(fileName.Value, extension.DefaultIfNone());
     }
 
     #endregion IFileNameService Members
