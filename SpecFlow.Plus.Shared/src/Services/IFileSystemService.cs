@@ -34,7 +34,7 @@ namespace SpecFlow.Plus.Shared.Services
             FSharpOption<string> content);
 
         /// <summary>
-        /// The Force variant differs from WriteStringToFile, but how it differs is not shown here.
+        /// Unlike WriteStringToFile, an existing file is replaced.
         /// </summary>
         bool ForceWriteStringToFile(
             FSharpOption<string> filePath,

@@ -4,7 +4,7 @@ namespace SpecFlow.Plus.Shared.Threading;
 
 public class ThreadApartmentStateFetcher : IThreadApartmentStateFetcher
 {
-    #region Implementation of IThreadApartmentStates
+    #region Implementation of IThreadApartmentStateFetcher
 
     /// <summary>
     /// Reports the state of the calling thread, not of any thread created by ThreadFactory.

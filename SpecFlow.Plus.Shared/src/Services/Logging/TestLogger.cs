@@ -19,7 +19,7 @@ public abstract class TestLogger : ITestLogger, IDisposable
 
     public abstract void LogInternal(string message);
 
-    #region Implementation of ILogger
+    #region Implementation of ITestLogger
 
     public void Log(string message)
     {
