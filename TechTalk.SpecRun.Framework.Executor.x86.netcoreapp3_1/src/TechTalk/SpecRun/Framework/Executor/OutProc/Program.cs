@@ -16,8 +16,7 @@ namespace TechTalk.SpecRun.Framework.Executor.OutProc
             // resolved when the runner first loads.
             SubfolderAssemblyResolver.Enable();
 
-            var currentProcess = Process.GetCurrentProcess();
-            var processId      = currentProcess.Id;
+            var processId = Process.GetCurrentProcess().Id;
 
             Console.WriteLine($"[OutOfProcessExecutor] Out of process executor with PID {processId} started");
 
