@@ -45,7 +45,7 @@ static class ThisAssembly
     internal const string GitCommitId = "4ac605a907a8b150eb558a2ac10c1d1e57cbe08d";
 
     /// <summary>
-    /// The date and time the underlying git commit of this assembly was authored (in any timezone), in ISO 8601 "o" format.
+    /// The date and time (UTC) the underlying git commit of this assembly was authored.
     /// </summary>
     internal static readonly System.DateTime GitCommitDate = new System.DateTime(637595118640000000L, System.DateTimeKind.Utc);
 
