@@ -27,9 +27,9 @@ internal static class ThisAssembly
     /// <summary>The UTC date of the Git commit for the source that was built.</summary>
     internal static readonly System.DateTime GitCommitDate = new System.DateTime(637595118640000000L, System.DateTimeKind.Utc);
 
-    /// <summary>Indicates whether this assembly/version is built from outside an official/central build system.</summary>
+    /// <summary>Indicates whether this assembly/version is built from a public release branch.</summary>
     internal const bool IsPublicRelease = true;
-    /// <summary>Indicates whether this assembly/version was built across multiple versions of the Git repo.</summary>
+    /// <summary>Indicates whether this assembly/version carries a prerelease tag.</summary>
     internal const bool IsPrerelease = false;
 
     /// <summary>The root namespace of the project.</summary>
