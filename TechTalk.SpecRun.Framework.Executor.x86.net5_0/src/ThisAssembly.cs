@@ -44,7 +44,7 @@ internal static class ThisAssembly
     /// </summary>
     internal const bool IsPublicRelease = true;
     /// <summary>
-    /// A value indicating whether this build was produced from a release without special post-release changes such as localized resources.
+    /// A value indicating whether the version carries a prerelease tag.
     /// </summary>
     internal const bool IsPrerelease = false;
     /// <summary>
