@@ -39,35 +39,35 @@ namespace TechTalk.SpecRun.Framework.Results.Serialization
             }
 
             // The summary is mapped first; without it there is no run DTO at all.
-            var testRunResultSummaryDtoMapper = _testRunResultSummaryDtoMapper.Map(source.Summary);
+            var summaryDto = _testRunResultSummaryDtoMapper.Map(source.Summary);
 
-            if (testRunResultSummaryDtoMapper.IsNone())
+            if (summaryDto.IsNone())
             {
                 return FSharpOption<TestRunResultDto>.None;
             }
 
             // ToList forces every report to be mapped once here, so the check and the later Select
             // read the same options.
-            var reportOutputDtoMapper = _reportOutputDtoMapper.Map(source.Reports).ToList();
+            var reportDtos = _reportOutputDtoMapper.Map(source.Reports).ToList();
             // All-or-nothing: a single report that maps to None discards the run rather than
             // saving a partial list.
-            if (reportOutputDtoMapper.Any(o => o.IsNone()))
+            if (reportDtos.Any(o => o.IsNone()))
             {
                 return FSharpOption<TestRunResultDto>.None;
             }
 
             // Threads follow the same rule as reports; an empty thread list passes because Any
             // finds nothing.
-            var testThreadResultDtoMapper = _testThreadResultDtoMapper.Map(source.TestThreads).ToList();
-            if (testThreadResultDtoMapper.Any(o => o.IsNone()))
+            var testThreadDtos = _testThreadResultDtoMapper.Map(source.TestThreads).ToList();
+            if (testThreadDtos.Any(o => o.IsNone()))
             {
                 return FSharpOption<TestRunResultDto>.None;
             }
 
             // Tests are checked last; every earlier check has passed by the time this list is
             // mapped.
-            var testItemResultDtoMapper = _testItemResultDtoMapper.Map(source.Tests).ToList();
-            if (testItemResultDtoMapper.Any(o => o.IsNone()))
+            var testDtos = _testItemResultDtoMapper.Map(source.Tests).ToList();
+            if (testDtos.Any(o => o.IsNone()))
             {
                 return FSharpOption<TestRunResultDto>.None;
             }
@@ -81,11 +81,11 @@ namespace TechTalk.SpecRun.Framework.Results.Serialization
                 EndTime = source.ExecutionTime.EndTime,
                 EvaluationMode = source.EvaluationMode,
                 Configuration = source.Configuration,
-                Summary = testRunResultSummaryDtoMapper.Value,
-                Reports = reportOutputDtoMapper.Select(o => o.Value).ToList(),
+                Summary = summaryDto.Value,
+                Reports = reportDtos.Select(o => o.Value).ToList(),
                 TestSuite = source.TestSuite,
-                TestThreads = testThreadResultDtoMapper.Select(o => o.Value).ToList(),
-                Tests = testItemResultDtoMapper.Select(o => o.Value).ToList(),
+                TestThreads = testThreadDtos.Select(o => o.Value).ToList(),
+                Tests = testDtos.Select(o => o.Value).ToList(),
                 ReportFileNameParameter = source.ReportFileNameParameter
             };
 
