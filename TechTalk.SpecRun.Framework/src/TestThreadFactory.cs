@@ -54,15 +54,13 @@ namespace TechTalk.SpecRun.Framework
                 testThreadLogger);
 
             // The TestThread receives both the raw logger and the labelled one.
-            var testThread = new TestThread(
+            return new TestThread(
                 _fileSystemService,
                 testLogger,
                 _tracerBroker,
                 testThreadLogger,
                 testThreadExecutorFactory,
                 _testExecutionConfigurationFactory);
-
-            return testThread;
         }
     }
 }

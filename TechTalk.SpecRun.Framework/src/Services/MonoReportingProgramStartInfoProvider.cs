@@ -63,7 +63,7 @@ namespace TechTalk.SpecRun.Framework.Services
 
             // Output and error are redirected, which needs UseShellExecute false; no window is
             // shown for the child process.
-            var startInfo = new ProcessStartInfo
+            return new ProcessStartInfo
             {
                 FileName = "mono",
                 Arguments = commandLineArgumentBuilder.BuildArgumentsString(),
@@ -74,8 +74,6 @@ namespace TechTalk.SpecRun.Framework.Services
                 CreateNoWindow = true,
                 WindowStyle = ProcessWindowStyle.Hidden
             };
-
-            return startInfo;
         }
     }
 }

@@ -57,7 +57,7 @@ namespace TechTalk.SpecRun.Framework.Services
 
             // Redirecting output and error needs UseShellExecute false; the child runs with no
             // visible window.
-            var startInfo = new ProcessStartInfo
+            return new ProcessStartInfo
             {
                 FileName = reportingExe.Value,
                 Arguments = commandLineArgumentBuilder.BuildArgumentsString(),
@@ -68,8 +68,6 @@ namespace TechTalk.SpecRun.Framework.Services
                 CreateNoWindow = true,
                 WindowStyle = ProcessWindowStyle.Hidden
             };
-
-            return startInfo;
         }
     }
 }

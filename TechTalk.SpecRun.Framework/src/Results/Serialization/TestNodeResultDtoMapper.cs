@@ -30,12 +30,11 @@ namespace TechTalk.SpecRun.Framework.Results.Serialization
                 return FSharpOption<TestNodeResultDto>.None;
             }
 
-            var testNodeResultDto = new TestNodeResultDto
+            return new TestNodeResultDto
             {
                 ResultType = source.ResultType,
                 TraceEvents = source.TraceEvents.MapSomes(this._traceEventDtoMapper).ToList()
             };
-            return testNodeResultDto;
         }
     }
 }

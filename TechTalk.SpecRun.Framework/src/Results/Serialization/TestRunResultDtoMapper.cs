@@ -72,7 +72,7 @@ namespace TechTalk.SpecRun.Framework.Results.Serialization
                 return FSharpOption<TestRunResultDto>.None;
             }
 
-            var testRunResultDto = new TestRunResultDto
+            return new TestRunResultDto
             {
                 BuildServerMode = source.BuildServerMode,
                 CurrentCulture = source.CurrentCulture.ValueIfNone(null),
@@ -88,8 +88,6 @@ namespace TechTalk.SpecRun.Framework.Results.Serialization
                 Tests = testDtos.Select(o => o.Value).ToList(),
                 ReportFileNameParameter = source.ReportFileNameParameter
             };
-
-            return testRunResultDto;
         }
     }
 }

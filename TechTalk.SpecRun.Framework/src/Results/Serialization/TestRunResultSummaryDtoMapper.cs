@@ -17,14 +17,12 @@ namespace TechTalk.SpecRun.Framework.Results.Serialization
                 return FSharpOption<TestRunResultSummaryDto>.None;
             }
 
-            var testRunResultSummaryDto = new TestRunResultSummaryDto
+            return new TestRunResultSummaryDto
             {
                 FrameworkErrorException = source.FrameworkErrorException,
                 ResultCounts = new Dictionary<TestNodeResultType, int>(source.ResultCounts),
                 TestExecutionResultCounts = new Dictionary<TestNodeResultType, int>(source.TestExecutionResultCounts)
             };
-
-            return testRunResultSummaryDto;
         }
     }
 }

@@ -17,7 +17,7 @@ namespace TechTalk.SpecRun.Framework.Results.Serialization
                 return FSharpOption<TestThreadResultDto>.None;
             }
 
-            var testThreadResultDto = new TestThreadResultDto
+            return new TestThreadResultDto
             {
                 ThreadId = source.ThreadId,
                 MachineName = source.MachineName,
@@ -25,8 +25,6 @@ namespace TechTalk.SpecRun.Framework.Results.Serialization
                 StartTime = source.ExecutionTime.StartTime,
                 EndTime = source.ExecutionTime.EndTime
             };
-
-            return testThreadResultDto;
         }
     }
 }

@@ -21,7 +21,7 @@ namespace TechTalk.SpecRun.Framework.Results.Serialization
 
             // Reference fields such as Error and StepBindingInformation are assigned as they
             // stand, not cloned.
-            var traceEventDto = new TraceEventDto
+            return new TraceEventDto
             {
                 BusinessMessages = source.BusinessMessages,
                 EndTime = source.EndTime,
@@ -34,8 +34,6 @@ namespace TechTalk.SpecRun.Framework.Results.Serialization
                 TestNodeId = source.TestNodeId,
                 Type = source.Type
             };
-
-            return traceEventDto;
         }
     }
 }
