@@ -30,10 +30,10 @@ namespace TechTalk.SpecRun.Framework.TestSuiteProviders
             // declaring and derived type. Its DeclaringType still names the base type each time.
             return assemblyReference.Resolve().GetTypes().SelectMany(type => type.GetMethods(), (type, method) => new {type, method})
                 .Where(a => a.method.IsStatic)
-                .Select(a => new {method = a, attribute = a.method.GetCustomAttribute<AssemblyInitializeAttribute>()})
+                .Select(a => new {typeAndMethod = a, attribute = a.method.GetCustomAttribute<AssemblyInitializeAttribute>()})
                 .Where(a => a.attribute != null)
-                .Select(a => new {method = a, typeReference = _referenceFactory.BuildTypeReference(assemblyReference, a.method.method.DeclaringType)})
-                .Select(a => new {method = a, methodReference = _referenceFactory.BuildMethodReference(a.typeReference, a.method.method.method)})
+                .Select(a => new {withAttribute = a, typeReference = _referenceFactory.BuildTypeReference(assemblyReference, a.typeAndMethod.method.DeclaringType)})
+                .Select(a => new {withTypeReference = a, methodReference = _referenceFactory.BuildMethodReference(a.typeReference, a.withAttribute.typeAndMethod.method)})
                 .Select(a => _taskExecutorFactory.BuildStaticMethodExecutor(a.methodReference));
         }
 
@@ -46,10 +46,10 @@ namespace TechTalk.SpecRun.Framework.TestSuiteProviders
         {
             return assemblyReference.Resolve().GetTypes().SelectMany(type => type.GetMethods(), (type, method) => new { type, method })
                 .Where(a => a.method.IsStatic)
-                .Select(a => new { method = a, attribute = a.method.GetCustomAttribute<AssemblyCleanupAttribute>() })
+                .Select(a => new { typeAndMethod = a, attribute = a.method.GetCustomAttribute<AssemblyCleanupAttribute>() })
                 .Where(a => a.attribute != null)
-                .Select(a => new { method = a, typeReference = _referenceFactory.BuildTypeReference(assemblyReference, a.method.method.DeclaringType) })
-                .Select(a => new { method = a, methodReference = _referenceFactory.BuildMethodReference(a.typeReference, a.method.method.method) })
+                .Select(a => new { withAttribute = a, typeReference = _referenceFactory.BuildTypeReference(assemblyReference, a.typeAndMethod.method.DeclaringType) })
+                .Select(a => new { withTypeReference = a, methodReference = _referenceFactory.BuildMethodReference(a.typeReference, a.withAttribute.typeAndMethod.method) })
                 .Select(a => _taskExecutorFactory.BuildStaticMethodExecutor(a.methodReference));
         }
     }
