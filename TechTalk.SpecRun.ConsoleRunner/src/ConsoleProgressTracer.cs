@@ -209,11 +209,11 @@ namespace TechTalk.SpecRun.ConsoleRunner
             var defaultFullLineColor = DefaultColor;
             var defaultMessageColor = DefaultColor;
 
-            var thrdResult = threadStatus.Result;
+            var threadResult = threadStatus.Result;
             string message = "";
-            if (thrdResult != null && thrdResult.TestThreadError != null)
+            if (threadResult != null && threadResult.TestThreadError != null)
             {
-                message = thrdResult.TestThreadError.Message;
+                message = threadResult.TestThreadError.Message;
                 defaultMessageColor = defaultFullLineColor = ConsoleColor.DarkRed;
             }
             else if (!string.IsNullOrEmpty(threadStatus.TraceMessage))
@@ -288,11 +288,11 @@ namespace TechTalk.SpecRun.ConsoleRunner
             var lines = text.Split('\n');
 
             nextLinePrefix = nextLinePrefix ?? prefix;
-            bool isFirstLIne = true;
+            bool isFirstLine = true;
             foreach (var line in lines)
             {
-                var textToWrite = (isFirstLIne ? prefix : nextLinePrefix) + line;
-                isFirstLIne = false;
+                var textToWrite = (isFirstLine ? prefix : nextLinePrefix) + line;
+                isFirstLine = false;
                 // Long lines are wrapped by hand at rowLength - 1 with a two-space indent, and
                 // every line is padded to the full width so older, longer text on the same row is
                 // overwritten.
@@ -387,15 +387,15 @@ namespace TechTalk.SpecRun.ConsoleRunner
             if (testItemExecutionResult.ThreadId < 0)
                 return;
 
-            var testRunStatus = this.testRunStatus[testItemExecutionResult.ThreadId];
+            var threadStatus = testRunStatus[testItemExecutionResult.ThreadId];
             // If a trace message was on this thread's line, a forced redraw clears it at once.
-            bool isError = !string.IsNullOrEmpty(testRunStatus.TraceMessage);
-            testRunStatus.TraceMessage = "";
+            bool hadTraceMessage = !string.IsNullOrEmpty(threadStatus.TraceMessage);
+            threadStatus.TraceMessage = "";
             // A '.' marks the running test on this thread; TestFinished replaces it with the
             // result mark.
-            testRunStatus.Status.Append('.');
-            testRunStatus.CurrentTestExecution = testItemExecutionResult;
-            WriteStatus(null, isError);
+            threadStatus.Status.Append('.');
+            threadStatus.CurrentTestExecution = testItemExecutionResult;
+            WriteStatus(null, hadTraceMessage);
             EvaluateCancelling();
         }
 
@@ -409,9 +409,9 @@ namespace TechTalk.SpecRun.ConsoleRunner
             if (testItemExecutionResult.ThreadId < 0)
                 return;
 
-            var testRunStatus = this.testRunStatus[testItemExecutionResult.ThreadId];
-            testRunStatus.TraceMessage = "";
-            var status = testRunStatus.Status;
+            var threadStatus = testRunStatus[testItemExecutionResult.ThreadId];
+            threadStatus.TraceMessage = "";
+            var status = threadStatus.Status;
             // Removes the '.' added by TestStarted. An empty builder is only a fallback, because
             // the "Thread#n: " prefix is always present.
             if (status.Length > 0)
@@ -444,7 +444,7 @@ namespace TechTalk.SpecRun.ConsoleRunner
             WriteStatus(testItemExecutionResult.Result.ResultType.GetGroup() == TestNodeResultTypeGroup.Error ? testItemExecutionResult : null);
             // Cleared after the redraw, so the finished test's title can still be shown in that
             // redraw.
-            testRunStatus.CurrentTestExecution = null;
+            threadStatus.CurrentTestExecution = null;
             EvaluateCancelling();
         }
 
