@@ -173,7 +173,7 @@ namespace TechTalk.SpecRun.ConsoleRunner
                 var text = string.Format("{0}% ({1}/{2}) completed", completedTestCount * 100 / testCount, completedTestCount, testCount);
                 if (completedTestCount > 0 && completedTestCount < testCount)
                 {
-                    var percentDone = (double)completedTestCount / (double)testCount;
+                    var percentDone = (double)completedTestCount / testCount;
                     var elapsedSeconds = totalTimeStopwatch.ElapsedMilliseconds / 1000;
                     // Linear estimate of time left from the share of tests done. Example: 30 of
                     // 120 tests in 40 s gives 40 / 0.25 - 40 = 120 s, shown as (120 + 30) / 60 = 2

@@ -101,7 +101,7 @@ namespace TechTalk.SpecRun.ConsoleRunner
         /// "tests.srprofile".
         /// </summary>
         private bool IsProfileTarget =>
-            Target?.EndsWith(PROFILE_EXTENSION!, StringComparison.InvariantCultureIgnoreCase)==true;
+            Target?.EndsWith(PROFILE_EXTENSION, StringComparison.InvariantCultureIgnoreCase)==true;
         private bool IsAssemblyTarget =>
             Target?.EndsWith(".dll", StringComparison.InvariantCultureIgnoreCase) == true;
         private bool IsUnspecifiedTarget => TargetAbsolute.IsNone();
