@@ -277,7 +277,7 @@ namespace TechTalk.SpecRun.ConsoleRunner
 
             Console.ForegroundColor = defaultMessageColor;
             Console.Write(message);
-            Console.ForegroundColor = ConsoleColor.Gray;
+            Console.ForegroundColor = DefaultColor;
             Console.WriteLine(new string(' ', rowLength - text.Length - message.Length - 1));
         }
 
