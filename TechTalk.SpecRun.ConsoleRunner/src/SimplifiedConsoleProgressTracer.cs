@@ -24,11 +24,11 @@ namespace TechTalk.SpecRun.ConsoleRunner
             Console.WriteLine("Done.");
         }
 
-        protected override void TraceStart(TestItemExecutionResult testItemResult)
+        protected override void TraceStart(TestItemExecutionResult testItemExecutionResult)
         {
-            var testNode = testItemResult.TestItemResult.TestNode;
+            var testNode = testItemExecutionResult.TestItemResult.TestNode;
             // Skip(1) drops the first parent title from the list shown after "in".
-            Console.Write("{0}: {1} (in {2})... ", testNode.Type, testNode.Title, string.Join(", ", testItemResult.TestItemResult.ParentTitles.Skip(1)));
+            Console.Write("{0}: {1} (in {2})... ", testNode.Type, testNode.Title, string.Join(", ", testItemExecutionResult.TestItemResult.ParentTitles.Skip(1)));
         }
 
         /// <summary>
