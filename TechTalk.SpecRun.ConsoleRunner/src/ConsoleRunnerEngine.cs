@@ -373,11 +373,11 @@ namespace TechTalk.SpecRun.ConsoleRunner
             profileCandidates.Add(DEFAULT_PROFILE);
                     
 
-            var candidateFile =
+            var firstExistingProfile =
                 _testProfileLoader.LoadTestProfileFromFirstExistingFile(
                     profileCandidates.Select(s => GetAbsolutePath(s).Value));
             
-            return candidateFile ?? _testProfileLoader.LoadDefaultTestProfile();
+            return firstExistingProfile ?? _testProfileLoader.LoadDefaultTestProfile();
         }
 
         private void VerifyTargetFile()
