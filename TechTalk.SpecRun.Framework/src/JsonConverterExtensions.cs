@@ -220,8 +220,8 @@ namespace TechTalk.SpecRun.Framework
 
             if (reader.TokenType == JsonToken.StartArray)
             {
-                var list1 = new List<ITaskExecutor>();
-                var list2 = new List<DeploymentTransformationStepConfiguration>();
+                var executors = new List<ITaskExecutor>();
+                var deploymentSteps = new List<DeploymentTransformationStepConfiguration>();
 
                 var jArray = JArray.Load(reader);
 
@@ -234,7 +234,7 @@ namespace TechTalk.SpecRun.Framework
                         // A copy is passed because DeserializeToExecutor removes the tag, and the
                         // All checks below still read it from the array elements.
                         var executor = DeserializeToExecutor(jObject.ToObject<JObject>());
-                        list1.Add(executor);
+                        executors.Add(executor);
                     }
 
                     var deploymentTransformationStepConfigurationType = jObject["$deploymentTransformationStepConfigurationType"]?.Value<string>();
@@ -242,17 +242,17 @@ namespace TechTalk.SpecRun.Framework
                     if (!string.IsNullOrEmpty(deploymentTransformationStepConfigurationType))
                     {
                         var deploymentTransformationStepConfiguration = DeserializeToDeploymentConfiguration(jObject.ToObject<JObject>());
-                        list2.Add(deploymentTransformationStepConfiguration);
+                        deploymentSteps.Add(deploymentTransformationStepConfiguration);
                     }
                 }
 
                 // An array is returned only if every element carries the same kind of tag. An
                 // empty array passes the first check and becomes an empty ITaskExecutor[].
                 if (jArray.Children().All(c => !string.IsNullOrEmpty(c["$executorType"]?.Value<string>())))
-                    return list1.ToArray();
+                    return executors.ToArray();
 
                 if (jArray.Children().All(c => !string.IsNullOrEmpty(c["$deploymentTransformationStepConfigurationType"]?.Value<string>())))
-                    return list2;
+                    return deploymentSteps;
             }
 
             var jsonObject = JObject.Load(reader);
@@ -377,35 +377,35 @@ namespace TechTalk.SpecRun.Framework
 
         public static DeploymentTransformationStepConfiguration DeserializeToDeploymentConfiguration(JObject jsonObject)
         {
-            var testNodeType = jsonObject["$deploymentTransformationStepConfigurationType"].Value<string>();
+            var stepType = jsonObject["$deploymentTransformationStepConfigurationType"].Value<string>();
 
             jsonObject.Remove("$deploymentTransformationStepConfigurationType");
-            var executorJson = jsonObject.ToString();
+            var stepJson = jsonObject.ToString();
 
             // An unrecognised tag throws, as does an unknown name in the executor and filter
             // readers.
-            switch (testNodeType)
+            switch (stepType)
             {
                 case nameof(ConfigFileTransformationStepConfiguration):
-                    return JsonConvert.DeserializeObject<ConfigFileTransformationStepConfiguration>(executorJson);
+                    return JsonConvert.DeserializeObject<ConfigFileTransformationStepConfiguration>(stepJson);
                 case nameof(CopyFileStepConfiguration):
-                    return JsonConvert.DeserializeObject<CopyFileStepConfiguration>(executorJson);
+                    return JsonConvert.DeserializeObject<CopyFileStepConfiguration>(stepJson);
                 case nameof(CopyFilesStepConfiguration):
-                    return JsonConvert.DeserializeObject<CopyFilesStepConfiguration>(executorJson);
+                    return JsonConvert.DeserializeObject<CopyFilesStepConfiguration>(stepJson);
                 case nameof(CopyFolderStepConfiguration):
-                    return JsonConvert.DeserializeObject<CopyFolderStepConfiguration>(executorJson);
+                    return JsonConvert.DeserializeObject<CopyFolderStepConfiguration>(stepJson);
                 case nameof(CustomDeploymentStepConfiguration):
-                    return JsonConvert.DeserializeObject<CustomDeploymentStepConfiguration>(executorJson);
+                    return JsonConvert.DeserializeObject<CustomDeploymentStepConfiguration>(stepJson);
                 case nameof(DeleteFolderStepConfiguration):
-                    return JsonConvert.DeserializeObject<DeleteFolderStepConfiguration>(executorJson);
+                    return JsonConvert.DeserializeObject<DeleteFolderStepConfiguration>(stepJson);
                 case nameof(IISExpressStepConfiguration):
-                    return JsonConvert.DeserializeObject<IISExpressStepConfiguration>(executorJson);
+                    return JsonConvert.DeserializeObject<IISExpressStepConfiguration>(stepJson);
                 case nameof(RelocateConfigurationFileStepConfiguration):
-                    return JsonConvert.DeserializeObject<RelocateConfigurationFileStepConfiguration>(executorJson);
+                    return JsonConvert.DeserializeObject<RelocateConfigurationFileStepConfiguration>(stepJson);
                 case nameof(RelocateStepConfiguration):
-                    return JsonConvert.DeserializeObject<RelocateStepConfiguration>(executorJson);
+                    return JsonConvert.DeserializeObject<RelocateStepConfiguration>(stepJson);
                 case nameof(EnvironmentVariableStepConfiguration):
-                    return JsonConvert.DeserializeObject<EnvironmentVariableStepConfiguration>(executorJson);
+                    return JsonConvert.DeserializeObject<EnvironmentVariableStepConfiguration>(stepJson);
                 default:
                     throw new Exception("Not a DeploymentTransformationStepConfiguration.");
             }

@@ -29,14 +29,14 @@ namespace TechTalk.SpecRun.Framework.Filtering
         /// </summary>
         private string NormalizeValue(string value)
         {
-            const string asterisk = "D90D7796B3650";
+            const string encodedAsteriskMarker = "D90D7796B3650";
 
             // The encoded asterisk is hidden behind a marker token first, so the decode and encode
             // below cannot turn it into a wildcard "*".
-            var value1 = value.ToLowerInvariant().Replace("%2a", asterisk);
+            var maskedValue = value.ToLowerInvariant().Replace("%2a", encodedAsteriskMarker);
             var result = value.StartsWith("/") ? "/" : "";
 
-            foreach (var element in value1.Split('/'))
+            foreach (var element in maskedValue.Split('/'))
             {
                 var separatorPos = element.IndexOf(":");
                 // When there is no colon, separatorPos is -1 and this takes the whole element.
@@ -65,7 +65,7 @@ namespace TechTalk.SpecRun.Framework.Filtering
                 }
             }
 
-            return result.Replace(asterisk, "%2a");
+            return result.Replace(encodedAsteriskMarker, "%2a");
         }
 
         private string UrlEncodeDecode(string match)
@@ -79,10 +79,10 @@ namespace TechTalk.SpecRun.Framework.Filtering
         /// </summary>
         private Regex CreateMatchRe()
         {
-            const string asterisk = "D90D7796B3651";
-            var result = new Regex(Regex.Escape(("/" + NormalizeValue(Path) + "/").Replace("*", asterisk))
+            const string wildcardMarker = "D90D7796B3651";
+            var result = new Regex(Regex.Escape(("/" + NormalizeValue(Path) + "/").Replace("*", wildcardMarker))
                                         .Replace("%2a", "\\*")
-                                        .Replace(asterisk, ".*"), RegexOptions.IgnoreCase);
+                                        .Replace(wildcardMarker, ".*"), RegexOptions.IgnoreCase);
             return result;
         }
 

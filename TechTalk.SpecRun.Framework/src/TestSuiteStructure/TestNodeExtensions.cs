@@ -114,19 +114,19 @@ namespace TechTalk.SpecRun.Framework.TestSuiteStructure
 
             // Holds the index of the last position where both root-first chains still agree; -1
             // means none. For example, chains [S,A,F1] and [S,A,F2] stop at 1, so the result is A.
-            var minChainLength = -1;
-            while (t1Chain.Count > minChainLength + 1 &&
-                   t2Chain.Count > minChainLength + 1 &&
-                   t1Chain[minChainLength + 1].Id == t2Chain[minChainLength + 1].Id)
+            var lastCommonIndex = -1;
+            while (t1Chain.Count > lastCommonIndex + 1 &&
+                   t2Chain.Count > lastCommonIndex + 1 &&
+                   t1Chain[lastCommonIndex + 1].Id == t2Chain[lastCommonIndex + 1].Id)
             {
-                minChainLength++;
+                lastCommonIndex++;
             }
 
             // Nodes with different roots have no common ancestor.
-            if (minChainLength < 0)
+            if (lastCommonIndex < 0)
                 return null;
 
-            return t1Chain[minChainLength];
+            return t1Chain[lastCommonIndex];
         }
 
         /// <summary>
@@ -139,17 +139,17 @@ namespace TechTalk.SpecRun.Framework.TestSuiteStructure
         {
             // Parents are collected from the node upward and then reversed, so the returned list
             // is ordered root first.
-            var t1Chain = new List<TestNode>();
+            var parentChain = new List<TestNode>();
             if (includeCurrent)
-                t1Chain.Add(testNode);
+                parentChain.Add(testNode);
             while (testNode.Parent != null)
             {
-                t1Chain.Add(testNode.Parent);
+                parentChain.Add(testNode.Parent);
                 testNode = testNode.Parent;
             }
 
-            t1Chain.Reverse();
-            return t1Chain;
+            parentChain.Reverse();
+            return parentChain;
         }
     }
 }
