@@ -80,10 +80,9 @@ namespace TechTalk.SpecRun.Framework.Filtering
         private Regex CreateMatchRe()
         {
             const string wildcardMarker = "D90D7796B3651";
-            var result = new Regex(Regex.Escape(("/" + NormalizeValue(Path) + "/").Replace("*", wildcardMarker))
+            return new Regex(Regex.Escape(("/" + NormalizeValue(Path) + "/").Replace("*", wildcardMarker))
                                         .Replace("%2a", "\\*")
                                         .Replace(wildcardMarker, ".*"), RegexOptions.IgnoreCase);
-            return result;
         }
 
         public override bool Match(TestItem testItem)
