@@ -11,7 +11,7 @@ namespace TechTalk.SpecRun.Framework.Filtering
 
 		public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
 		{
-			// Relies on the Serialize extension on JsonWriter, which is shown nowhere here.
+			// Serialize is the JsonWriter extension in JsonConverterExtensions.
 			writer.Serialize(value);
 		}
 

@@ -30,7 +30,7 @@ namespace TechTalk.SpecRun.Framework.Filtering
 			}
 
 			bool hasMatch = false;
-			// Flags run in parallel, so every item's Match must be safe to call concurrently.
+			// Items are matched in parallel, so every item's Match must be safe to call concurrently.
 			// Break stops new items from starting, and any true result wins.
 			Parallel.ForEach(_filterItems, new ParallelOptions(), (item, state) =>
 			{
