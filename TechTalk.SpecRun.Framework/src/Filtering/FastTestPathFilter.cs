@@ -49,7 +49,7 @@ namespace TechTalk.SpecRun.Framework.Filtering
 			{
 				// A target node titled "Default" matches whatever Target is. The continue skips
 				// the other checks for this node.
-				if (parent.Type == TestNodeType.Target && (parent.Title == Target || parent.Title == "Default"))
+				if (parent.Type == TestNodeType.Target && (parent.Title == Target || parent.Title == TestNode.DEFAULT_TARGET))
 				{
 					targetMatch = true;
     					continue;
