@@ -34,9 +34,9 @@ namespace TechTalk.SpecRun.Framework.Configuration
 
         public TestProfile LoadTestProfileFromFile(string filePath)
         {
-            using (var fileStream = new StreamReader(filePath))
+            using (var fileReader = new StreamReader(filePath))
             {
-                return LoadProfileWithDefaultNamespace(fileStream);
+                return LoadProfileWithDefaultNamespace(fileReader);
             }
         }
 
