@@ -225,7 +225,7 @@ namespace TechTalk.SpecRun.ConsoleRunner
             {
                 message = threadStatus.CurrentTestExecution.ExecutionTitle;
                 var target = threadStatus.CurrentTestExecution.TestItemResult.TestNode.TestTarget;
-                if (target != "Default")
+                if (target != TestNode.DEFAULT_TARGET)
                     message = String.Format("{0} (target: {1})", message, target);
                 defaultMessageColor = ConsoleColor.DarkCyan;
 
