@@ -38,12 +38,12 @@ namespace TechTalk.SpecRun.Framework
             // The core library's location is split on both slash kinds with empty pieces dropped,
             // so a path like ".../Microsoft.NETCore.App/2.1.0/System.Private.CoreLib.dll" yields
             // "2.1.0".
-            var assemblyPath = typeof(GCSettings).GetTypeInfo().Assembly.CodeBase.Split(new[] { '/', '\\' }, StringSplitOptions.RemoveEmptyEntries);
-            var netCoreAppIndex = Array.IndexOf(assemblyPath, "Microsoft.NETCore.App");
+            var assemblyPathParts = typeof(GCSettings).GetTypeInfo().Assembly.CodeBase.Split(new[] { '/', '\\' }, StringSplitOptions.RemoveEmptyEntries);
+            var netCoreAppIndex = Array.IndexOf(assemblyPathParts, "Microsoft.NETCore.App");
             // The folder must not be the first piece and must have both a version folder and a
             // file name after it; anything else, such as a .NET Framework path, returns null.
-            if (netCoreAppIndex > 0 && netCoreAppIndex < assemblyPath.Length - 2)
-                return assemblyPath[netCoreAppIndex + 1];
+            if (netCoreAppIndex > 0 && netCoreAppIndex < assemblyPathParts.Length - 2)
+                return assemblyPathParts[netCoreAppIndex + 1];
             return null;
         }
 

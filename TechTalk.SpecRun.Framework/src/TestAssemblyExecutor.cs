@@ -177,9 +177,9 @@ namespace TechTalk.SpecRun.Framework
         internal void RunAssemblyCleanupExecutors(ITestAssemblyExecutorsProvider testAssemblyExecutorsProvider, 
             ITestThreadExecutionContext testThreadExecutionContext)
         {
-            foreach (var assemblyInitializeExecutor in testAssemblyExecutorsProvider.GetTestAssemblyCleanupExecutors())
+            foreach (var assemblyCleanupExecutor in testAssemblyExecutorsProvider.GetTestAssemblyCleanupExecutors())
             {
-                assemblyInitializeExecutor.Execute(testThreadExecutionContext);
+                assemblyCleanupExecutor.Execute(testThreadExecutionContext);
             }
         }
 

@@ -77,9 +77,9 @@ namespace TechTalk.SpecRun.Framework
             {
                 _traceEventCollector.WriteError(ex);
 
-                foreach (var reflectionTypeLoadException in ex.LoaderExceptions)
+                foreach (var loaderException in ex.LoaderExceptions)
                 {
-                    _traceEventCollector.WriteError(reflectionTypeLoadException);
+                    _traceEventCollector.WriteError(loaderException);
                 }
 
                 testNodeResultType = TestNodeResultType.Failed;

@@ -18,7 +18,7 @@ namespace TechTalk.SpecRun.Framework
         /// </summary>
         public IResult<TestNode> GetTestNode(TestSuite testSuite, int nodeId)
         {
-            var testNode = GetNodeSequence(testSuite).FirstOrDefault(testItem => testItem.Id == nodeId);
+            var testNode = GetNodeSequence(testSuite).FirstOrDefault(node => node.Id == nodeId);
 
             // Not found is returned as a failure carrying an exception, and callers rethrow it.
             if (testNode == null)

@@ -26,7 +26,7 @@ namespace TechTalk.SpecRun.Framework.FrameworkDependent
                 return;
             }
 
-            var probingDirectories = new SpecFlowPlusAdditionalProbingDirectoriesProvider();
+            var probingDirectoriesProvider = new SpecFlowPlusAdditionalProbingDirectoriesProvider();
             var dependencyContext = DependencyContext.Load(assembly);
             if (dependencyContext == null)
             {
@@ -34,7 +34,7 @@ namespace TechTalk.SpecRun.Framework.FrameworkDependent
             }
 
             var dir = Path.GetDirectoryName(assemblyFileName);
-            this.assemblyCache = new DependencyContextAssemblyCache(dir, dependencyContext, probingDirectories, _logger);
+            this.assemblyCache = new DependencyContextAssemblyCache(dir, dependencyContext, probingDirectoriesProvider, _logger);
             // Hooks the default context, so any failed resolution process-wide reaches this cache;
             // only reached when a dependency context loaded, which Dispose relies on.
             Default.Resolving += OnResolving;
