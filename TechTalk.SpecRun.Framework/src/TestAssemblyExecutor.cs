@@ -45,8 +45,7 @@ namespace TechTalk.SpecRun.Framework
             _testNodeTaskFactory = new TestNodeTaskFactory(_traceEventCollector);
             _testThreadExecutionContext = new TestThreadExecutionContext();
             _testSuiteNodeSequenceProvider = new TestSuiteNodeSequenceProvider();
-            var testSuiteTestSequenceProvider = new TestSuiteTestSequenceProvider();
-            _testExecutionReferenceFactory = new TestExecutionReferenceFactory(testSuiteTestSequenceProvider);
+            _testExecutionReferenceFactory = new TestExecutionReferenceFactory(new TestSuiteTestSequenceProvider());
         }
 
         /// <summary>

@@ -33,8 +33,7 @@ namespace TechTalk.SpecRun.Framework.FrameworkDependent
                 return;
             }
 
-            var dir = Path.GetDirectoryName(assemblyFileName);
-            this.assemblyCache = new DependencyContextAssemblyCache(dir, dependencyContext, probingDirectoriesProvider, _logger);
+            this.assemblyCache = new DependencyContextAssemblyCache(Path.GetDirectoryName(assemblyFileName), dependencyContext, probingDirectoriesProvider, _logger);
             // Hooks the default context, so any failed resolution process-wide reaches this cache;
             // only reached when a dependency context loaded, which Dispose relies on.
             Default.Resolving += OnResolving;
