@@ -113,7 +113,6 @@ namespace TechTalk.SpecRun.Framework
                 _watchDogTimer?.Dispose();
                 
                 _callbackRpcClient = null;
-                _callbackRpcClient = null;
                 _callbackSink = null;
                 _executorRpcServer = null;
                 _loggerClient = null;
