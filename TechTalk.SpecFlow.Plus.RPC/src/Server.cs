@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.IO.Pipes;
+using System.Net.Sockets;
 using StreamJsonRpc;
 
 namespace TechTalk.SpecFlow.Plus.RPC
@@ -65,10 +66,11 @@ namespace TechTalk.SpecFlow.Plus.RPC
                  {
                      _stream.EndWaitForConnection(ar);
                  }
-                 catch (Exception e) when (e is ObjectDisposedException || e is IOException)
+                 catch (Exception e) when (e is ObjectDisposedException || e is IOException || e is SocketException)
                  {
-                     // The server was disposed before a client connected; on this thread-pool
-                     // thread the exception would end the process.
+                     // The server was disposed before a client connected (off Windows the cancelled
+                     // accept can also end in a SocketException); on this thread-pool thread the
+                     // exception would end the process.
                      _logAction($"no client connected to {_namedPipeName}: {e.Message}");
                      return;
                  }
